@@ -199,7 +199,7 @@ namespace Ninja_Desktop
                 {
                     // Player tracking runs every End frame and only in the Move animation state,
                     // moving at most speed pixels per axis toward the target player.
-                    PlayerIndex _p = GameManager.GetTargetPlayer(Position, false);
+                    int _p = GameManager.GetTargetPlayer(Position, false);
                     float _distance = _position.X - GameManager.Players[_p].Position.X;
                     if (_distance != 0.0f)
                         _position += new Vector2(MathHelper.Clamp(-_distance, -_speed, _speed), 0);
@@ -207,7 +207,7 @@ namespace Ninja_Desktop
                 // This is a separate if, not else-if, so Y tracking can run on a looping path too.
                 if ((MyBehavior.FollowPlayerY) && (animState == AnimState.Move))
                 {
-                    PlayerIndex _p = GameManager.GetTargetPlayer(Position, false);
+                    int _p = GameManager.GetTargetPlayer(Position, false);
                     float _distance = _position.Y - GameManager.Players[_p].Position.Y;
                     if (_distance != 0.0f)
                         _position += new Vector2(0, MathHelper.Clamp(-_distance, -_speed, _speed));
@@ -248,7 +248,7 @@ namespace Ninja_Desktop
 
         public override void Draw(GameTime _gameTime)
         {
-            SpriteEffects effect = Direction;
+            SpriteEffects effect = (SpriteEffects)Direction;
             // This tint is computed but Draw passes ColorHud0, so hits do not show.
             Color color = (HitTimer > 0) ? new Color(1.0f, 0.8f, 0.8f) : RenderingManager.ColorHud0;
 

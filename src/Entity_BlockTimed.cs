@@ -89,7 +89,7 @@ namespace Ninja_Desktop
 
         public override void Draw(GameTime _gameTime)
         {
-            SpriteEffects flip = Direction;
+            SpriteEffects flip = (SpriteEffects)Direction;
             Color tint = RenderingManager.ColorHud0;
 
             spriteEntity.Draw(_gameTime, new Vector2(Position.X - Camera.Position.X, Position.Y - Camera.Position.Y), new Vector2(zoom), angle, flip, tint);

@@ -88,7 +88,7 @@ namespace Ninja_Desktop
 
         public override void Draw(GameTime _gameTime)
         {
-            SpriteEffects flip = Direction;
+            SpriteEffects flip = (SpriteEffects)Direction;
             Color color = RenderingManager.ColorHud0;
             Vector2 pos = Position;
 

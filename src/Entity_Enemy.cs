@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using Ninja_Desktop.Helpers;
 
 namespace Ninja_Desktop

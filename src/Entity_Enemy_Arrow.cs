@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using Ninja_Desktop.Helpers;
 
 namespace Ninja_Desktop
@@ -133,7 +132,7 @@ namespace Ninja_Desktop
         public override void Draw(GameTime _gameTime)
         {
             #region Variables
-            SpriteEffects drawDirection = Direction;
+            SpriteEffects drawDirection = (SpriteEffects)Direction;
             Color drawColor = RenderingManager.ColorHud0;
             Vector2 drawPosition = Position;
             #endregion

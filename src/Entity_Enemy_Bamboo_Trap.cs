@@ -193,7 +193,7 @@ namespace Ninja_Desktop
 
         public override void Draw(GameTime _gameTime)
         {
-            SpriteEffects effect = Direction;
+            SpriteEffects effect = (SpriteEffects)Direction;
             Color color = RenderingManager.ColorHud0;
 
             Vector2 _position = Position;

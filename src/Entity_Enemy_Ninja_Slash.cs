@@ -210,7 +210,7 @@ namespace Ninja_Desktop
 
         public override void Draw(GameTime _gameTime)
         {
-            SpriteEffects effect = Direction;
+            SpriteEffects effect = (SpriteEffects)Direction;
             Color color = (HitTimer > 0) ? new Color(1.0f, 0.8f, 0.8f) : RenderingManager.ColorHud0;
 
             Vector2 _position = Position;

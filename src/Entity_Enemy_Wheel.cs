@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using Ninja_Desktop.Helpers;
 
 namespace Ninja_Desktop
@@ -76,7 +75,7 @@ namespace Ninja_Desktop
                 {
                     // WaitTimer is never below zero here because of the branch above, so this runs
                     // when WaitTimer is exactly zero.
-                    if ((animState == AnimState.Zero) && (WaitTimer <= 0f) && (SpriteSet.AnimIdle != null))
+                    if ((animState == AnimState.Idle) && (WaitTimer <= 0f) && (SpriteSet.AnimIdle != null))
                     {
                         animState = AnimState.Idle;
                         spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
@@ -85,7 +84,7 @@ namespace Ninja_Desktop
                     {
                         if (SpriteSet.AnimBorn != null)
                         {
-                            if ((animState == AnimState.Zero) || (animState == AnimState.Born))
+                            if ((animState == AnimState.Idle) || (animState == AnimState.Born))
                             {
                                 animState = AnimState.Born;
                                 spriteEntity.PlayAnimation(SpriteSet.AnimBorn);
@@ -107,7 +106,7 @@ namespace Ninja_Desktop
                             spriteEntity.PlayAnimation(SpriteSet.AnimMove);
                             // Picks a starting frame from the X position so wheels placed side by
                             // side do not spin in lockstep; X 48 gives frame 3.
-                            if ((animState == AnimState.Zero) && (SpriteSet.AnimIdle != null)) { spriteEntity.SetExplicitFrame((int)(Position.X / 16)); }
+                            if ((animState == AnimState.Idle) && (SpriteSet.AnimIdle != null)) { spriteEntity.SetExplicitFrame((int)(Position.X / 16)); }
                             animState = AnimState.Move;
                         }
                     }
@@ -303,7 +302,7 @@ namespace Ninja_Desktop
         public override void Draw(GameTime _gameTime)
         {
             #region Variables
-            SpriteEffects drawDirection = Direction;
+            SpriteEffects drawDirection = (SpriteEffects)Direction;
             Color drawColor = RenderingManager.ColorHud0;
             Vector2 drawPosition = Position;
             #endregion

@@ -423,7 +423,7 @@ namespace Ninja_Desktop
 
         public override void Draw(GameTime _gameTime)
         {
-            SpriteEffects flip = Direction;
+            SpriteEffects flip = (SpriteEffects)Direction;
             Color tint = HitTimer > 0f ? new Color(1f, 0.8f, 0.8f) : RenderingManager.ColorHud0;
 
             // The body is hidden once the die animation has finished; parts are still drawn.

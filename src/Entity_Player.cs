@@ -384,7 +384,7 @@ namespace Ninja_Desktop
             spriteBodyUp.PlayAnimation(animBodyUpIdle, RenderingManager.GameSheets[0]);
             spriteBodyDown.PlayAnimation(animBodyDownIdle, RenderingManager.GameSheets[0]);
 
-            if (GameManager.GetGameState != GameManager.GState.TitleMenu)
+            if (GameManager.GetGameState != GameManager.GState.PressStart)
             {
                 AudioManager.Play(AudioManager.Sounds.Sound_Player_Born);
             }
@@ -1103,7 +1103,7 @@ namespace Ninja_Desktop
                 {
                     for (int i = 0; i < GameManager.Bullets.Length; i++)
                     {
-                        if (GameManager.Bullets[i].IsAlive && GameManager.Bullets[i].GetBulletType() == Bullet.BulletType.Kunai)
+                        if (GameManager.Bullets[i].IsAlive && GameManager.Bullets[i].GetBulletType() == BulletType.Arrow)
                         {
                             if (BoundingDamage.Intersects(GameManager.Bullets[i].GetWorldBoundingBox()))
                             {

@@ -143,7 +143,7 @@ namespace Ninja_Desktop
             }
         }
         // Is Any Pad Pressing Input
-        public static bool IsAnyPressingUp(bool _canHold)
+        public static bool IsAnyPressingUp(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {
@@ -151,7 +151,7 @@ namespace Ninja_Desktop
             }
             return false;
         }
-        public static bool IsAnyPressingDown(bool _canHold)
+        public static bool IsAnyPressingDown(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {
@@ -159,7 +159,7 @@ namespace Ninja_Desktop
             }
             return false;
         }
-        public static bool IsAnyPressingLeft(bool _canHold)
+        public static bool IsAnyPressingLeft(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {
@@ -167,7 +167,7 @@ namespace Ninja_Desktop
             }
             return false;
         }
-        public static bool IsAnyPressingRight(bool _canHold)
+        public static bool IsAnyPressingRight(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {
@@ -175,7 +175,7 @@ namespace Ninja_Desktop
             }
             return false;
         }
-        public static bool IsAnyPressingA(bool _canHold)
+        public static bool IsAnyPressingA(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {
@@ -183,7 +183,7 @@ namespace Ninja_Desktop
             }
             return false;
         }
-        public static bool IsAnyPressingB(bool _canHold)
+        public static bool IsAnyPressingB(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {
@@ -207,7 +207,7 @@ namespace Ninja_Desktop
             }
             return false;
         }
-        public static bool IsAnyPressingStart(bool _canHold)
+        public static bool IsAnyPressingStart(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {
@@ -215,7 +215,7 @@ namespace Ninja_Desktop
             }
             return false;
         }
-        public static bool IsAnyPressingBack(bool _canHold)
+        public static bool IsAnyPressingBack(bool _canHold = true)
         {
             for (int i = -1; i < PadToTest; i++)
             {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using Ninja_Desktop.Helpers;
 
 namespace Ninja_Desktop
@@ -77,7 +76,7 @@ namespace Ninja_Desktop
                         if (rotated)
                         {
                             orient = MathHelper.ToRadians(-90);
-                            refPoint = new Vector2((float)(Math.Round(1 * drawRect.Width, MidpointRounding.AwayFromZero)), (float)(Math.Round((refPoint.X - 0.5f) * drawRect.Height, MidpointRounding.AwayFromZero)));
+                            refPoint = new Vector2((float)(Math.Round(1.0 * drawRect.Width, MidpointRounding.AwayFromZero)), (float)(Math.Round((refPoint.X - 0.5f) * drawRect.Height, MidpointRounding.AwayFromZero)));
                         }
                         else { refPoint = new Vector2((float)(Math.Round((refPoint.X - 0.5f) * drawRect.Width, MidpointRounding.AwayFromZero)), (float)(Math.Round((refPoint.Y - 0.5f) * drawRect.Height, MidpointRounding.AwayFromZero))); }
                         RenderingManager.SpriteBatchDraw((RenderingManager.BlendMode)(LayerInfos.BlendMode),

@@ -1,7 +1,3 @@
-using Ninja_Desktop.Objects;
-using Ninja_Desktop.Objects.Entities;
-using Ninja_Desktop.Objects.Levels;
-using Ninja_Desktop.Screens;
 
 namespace Ninja_Desktop.Helpers
 {

@@ -6,9 +6,10 @@ namespace Ninja_Desktop.Helpers
     {
 
         /// <summary>
-        /// Plain static helpers, not extension methods, so call them as PointExtension.Add(a, b).
+        /// Add is an extension method, called as a.Add(b). Subtract and Multiply are plain static
+        /// helpers, called as PointExtension.Subtract(a, b).
         /// </summary>
-        public static Point Add (Point p1, Point p2)
+        public static Point Add(this Point p1, Point p2)
         {
             return new Point(p1.X + p2.X, p1.Y + p2.Y);
         }
