@@ -21,7 +21,7 @@ namespace Ninja_Desktop
                 Materials[i] = _materials[i];
                 Materials[i].SetTextureIds();
             }
-            MatSlot = 0;
+            MatSlot = _materials.Length;
             // Each material's id is simply its index in Materials.
             MaterialsIDs = new int[Materials.Count()];
             for (int i = 0; i < MaterialsIDs.Length; i++)

@@ -91,7 +91,7 @@ namespace Ninja_Desktop
         public override void Draw()
         {
             // No hacer el dibujado si el ScreenGameArcade no está activo y no se pudo hacer el update
-            if ((int)GameManager.GetGameState <= (int)GameManager.GState.Frozen) { return; }
+            if ((int)GameManager.GetGameState <= (int)GameManager.GState.Pause) { return; }
 
 
             // Reached exit

@@ -36,6 +36,8 @@ namespace Ninja_Desktop.Helpers
         /// <param name="text">String to log</param>
         public static void log(Log_Type type, String text)
         {
+            if (_active)
+                Output(type + ": " + text);
         }
 
         /// <summary>
@@ -44,6 +46,7 @@ namespace Ninja_Desktop.Helpers
         /// <param name="text">String to log</param>
         private static void Output(String text)
         {
+            Console.WriteLine(text);
         }
     }
 }
