@@ -10,7 +10,11 @@ namespace Ninja_Desktop
     {
         #region Declarations
         protected bool start1Pressed, backPressed;
-        protected bool wasStart1Pressed, wasBackPressed;
+        /// <summary>
+        /// Start as held, as ResetState leaves them, so a button still down when a screen is
+        /// first entered must be released before it acts there.
+        /// </summary>
+        protected bool wasStart1Pressed = true, wasBackPressed = true;
         protected string hudString;
         protected Vector2 hudStringSize;
         #endregion

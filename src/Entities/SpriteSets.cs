@@ -107,14 +107,15 @@ namespace Ninja_Desktop.Entities
 
     /// <summary>
     /// A block that crumbles when the player touches it and opens after frame 6 of Fire. Its
-    /// bounds reach one pixel above the tile, so standing on it counts as a touch.
+    /// bounds reach one pixel past the tile, so pushing against it or standing on it counts as a
+    /// touch.
     /// </summary>
     public class SpriteSetBlockTouched : EntitySet
     {
         public SpriteSetBlockTouched()
         {
             SheetID = 0;
-            Bounds = new Rectangle(-8, -9, 16, 17);
+            Bounds = new Rectangle(-9, -9, 18, 18);
             AnimIdle = new SpriteAnimation("blockTouchedIdle", true, 0.2f, new string[] { "Block 1" });
             AnimFire = new SpriteAnimation("blockTouchedOpen", false, 0.08f, new string[] { "Block 1", "Block 2", "Block 1", "Block 2", "Block 3", "Block 3", "Block 4", "Block 5" });
         }
