@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace Ninja_Desktop.Tests
+{
+    [Collection("Game")]
+    public class StartTests
+    {
+        private readonly TestGame game;
+        private readonly GameFixture fixture;
+
+        public StartTests(GameFixture _fixture) { fixture = _fixture; game = _fixture.Game; }
+
+        [Fact]
+        public void TheGameStartsOnTheLogoWithTheIntroLoaded()
+        {
+            Assert.Equal(GameManager.GState.Logo, fixture.StateAtStart);
+            Assert.Equal(0, fixture.LevelAtStart);
+        }
+
+        [Fact]
+        public void KeysLeadFromTheLogoThroughTheMenusAndTheBriefingToRoomOne()
+        {
+            SaveManager.SetDefaultScores();
+            GameManager.SetGameState = GameManager.GState.Logo;
+            GameManager.StateTimer = 0;
+            game.StepSeconds(2.6f);
+
+            // The title screen updates right after the logo in the same frame, so the press that
+            // ends the logo goes on through the title; Back returns to it.
+            game.Tap(Keys.Enter);
+            Assert.Equal(GameManager.GState.MainMenu, GameManager.GetGameState);
+            game.Tap(Keys.Escape);
+            Assert.Equal(GameManager.GState.PressStart, GameManager.GetGameState);
+            game.Tap(Keys.Enter);
+            Assert.Equal(GameManager.GState.MainMenu, GameManager.GetGameState);
+            game.Tap(Keys.Enter);
+            Assert.Equal(GameManager.GState.Play, GameManager.GetGameState);
+            game.Tap(Keys.Down);
+            game.Tap(Keys.Enter);
+            Assert.Equal(GameManager.GState.Briefing, GameManager.GetGameState);
+            Assert.Equal(0, GameManager.LevelIndex);
+
+            Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.LevelIndex == 1; }, 30));
+            Assert.True(game.StepUntil(() => GameManager.GetGameState == GameManager.GState.GameArcade, 3));
+        }
+
+        [Fact]
+        public void ThePlayerRunsInRoomOneAndItsExitShowsTheSummaryThenLeadsToRoomTwo()
+        {
+            game.PlayRoom(1);
+            var player = GameManager.Players[0];
+            float startX = player.Position.X;
+            TestGame.Hold(Keys.Right);
+            game.StepSeconds(0.5f);
+            TestGame.Hold();
+            Assert.True(player.Position.X > startX + 30);
+
+            Color[] before = game.BackBuffer();
+            var exit = GameManager.Level.Entities.First(e => e.Type == EntityType.PlayerExit);
+            player.Position = exit.Position;
+            Assert.True(game.StepUntil(() => GameManager.Level.ReachedExit, 1));
+            game.Step(2);
+            // The summary box's white frame, left of the centre of the 1280x720 window.
+            Color[] after = game.BackBuffer();
+            int frame = (213 - 95) * 3 + 360 * 1280;
+            Assert.True(after[frame].R > 200 && after[frame].G > 200 && after[frame].B > 200);
+            Assert.NotEqual(before[frame], after[frame]);
+
+            Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.LevelIndex == 2; }, 5));
+        }
+
+        [Fact]
+        public void PlayedSoundsAreLogged()
+        {
+            var output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                AudioManager.Play(AudioManager.Sounds.Sound_Lever);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("Sound_Lever", output.ToString());
+        }
+
+        [Fact]
+        public void TheFrameRateIsAveragedOverTheRecentFrames()
+        {
+            game.Step(200);
+            Assert.Equal(60, Math.Round(RenderingManager.FrameCount.AverageFramesPerSecond));
+        }
+
+        [Fact]
+        public void TileSheetsThatMapsAddDoNotReplaceTheGivenMaterials()
+        {
+            game.PlayRoom(1);
+            int tiles = MaterialManager.GetMaterialId("Tiles");
+            Assert.True(tiles >= DataMaterials.Datas.Length);
+            Assert.Equal(0, MaterialManager.GetMaterialId("Default"));
+            Assert.Equal(RenderingManager.GetTextureBounds(RenderingManager.GetTextureId("Default")), MaterialManager.GetMaterialBounds(0));
+        }
+    }
+}
