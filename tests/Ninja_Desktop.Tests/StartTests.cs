@@ -41,7 +41,8 @@ namespace Ninja_Desktop.Tests
             game.Tap(Keys.Enter);
             Assert.Equal(GameManager.GState.Play, GameManager.GetGameState);
             game.Tap(Keys.Down);
-            game.Tap(Keys.Enter);
+            // X, not Enter: in the briefing the arcade screen takes a fresh Start as pause.
+            game.Tap(Keys.X);
             Assert.Equal(GameManager.GState.Briefing, GameManager.GetGameState);
             Assert.Equal(0, GameManager.LevelIndex);
 
