@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Ninja_Desktop.Entities;
+using Xunit;
+
+namespace Ninja_Desktop.Tests
+{
+    [Collection("Game")]
+    public class MapTests
+    {
+        private readonly TestGame game;
+
+        public MapTests(GameFixture _fixture) { game = _fixture.Game; }
+
+        [Fact]
+        public void EveryMapLoadsWithOneStartOneExitAFullGridAndTogetherEveryKind()
+        {
+            var names = new HashSet<string>();
+            var collisions = new HashSet<TileCollision>();
+            for (int index = 0; index <= 30; index++)
+            {
+                var level = new Level(index);
+                Assert.Single(level.Entities, e => e.Type == EntityType.PlayerStart);
+                Assert.Single(level.Entities, e => e.Type == EntityType.PlayerExit);
+                Assert.Equal(level.Entities.Count(e => e.Type == EntityType.Door), level.Entities.Count(e => e.Type == EntityType.Lever));
+                Assert.InRange(Level.Width, 27, 40);
+                Assert.Equal(15, Level.Height);
+                for (int x = 0; x < Level.Width; x++)
+                    for (int y = 0; y < Level.Height; y++)
+                        collisions.Add(Level.GetCollision(x, y));
+
+                var map = XDocument.Load(Path.Combine(RenderingManager.Content.RootDirectory, "Maps", "Level" + index.ToString("00") + ".tmx"));
+                foreach (XElement image in map.Descendants("tile").Elements("image"))
+                    names.Add(Path.GetFileNameWithoutExtension(image.Attribute("source").Value));
+            }
+
+            Assert.Equal(new[] { TileCollision.Passable, TileCollision.Impassable, TileCollision.Hangable, TileCollision.Hurt }, collisions.OrderBy(c => c));
+            var kinds = new[] { "player", "exit", "arrow_0", "arrow_1", "wheel_0", "bambooTrapDown_0", "bambooTrapDown_2", "ninjaSlash",
+                "block_timed_0", "block_timed_2", "block_touched", "door", "lever", "torch" };
+            foreach (string kind in kinds)
+                Assert.Contains(names, n => n.StartsWith(kind + " "));
+            foreach (string wheel in new[] { "wheel_2", "wheel_4", "wheel_8" })
+            {
+                Assert.Contains(wheel + " left", names);
+                Assert.Contains(wheel + " right", names);
+            }
+        }
+
+        [Fact]
+        public void DyingOnATrapRespawnsThePlayerAtTheStart()
+        {
+            game.PlayRoom(2);
+            var player = GameManager.Players[0];
+            Vector2 start = player.Position;
+            player.Position = new Vector2(11 * 16 + 8, 150);
+            Assert.True(game.StepUntil(() => !player.IsAlive, 2));
+            Assert.True(game.StepUntil(() => player.IsAlive, 4));
+            game.StepSeconds(1.5f);
+            Assert.Equal(start.X, player.Position.X, 1f);
+        }
+
+        [Fact]
+        public void ContinueResumesAtTheSavedRoom()
+        {
+            SaveManager.Data.CurrentLevel = 5;
+            SaveManager.Save();
+            SaveManager.Data.CurrentLevel = 0;
+            SaveManager.Load();
+            GameManager.SetGameState = GameManager.GState.Play;
+            game.Step(2);
+            game.Tap(Keys.X);
+            Assert.Equal(5, GameManager.LevelIndex);
+            Assert.True(game.StepUntil(() => GameManager.GetGameState == GameManager.GState.GameArcade, 1.5f));
+        }
+
+        [Fact]
+        public void TrainingStartsAnUnlockedRoomAndReturnsToTheRoomListAtItsExit()
+        {
+            SaveManager.SetDefaultScores();
+            SaveManager.Data.Unlocked[1] = true;
+            GameManager.SetGameState = GameManager.GState.LevelSelect;
+            game.Step(2);
+            game.Tap(Keys.Down);
+            game.Tap(Keys.X);
+            Assert.Equal(GameManager.GState.LevelSelect, GameManager.GetGameState);
+            game.Tap(Keys.Up);
+            game.Tap(Keys.X);
+            Assert.Equal(1, GameManager.LevelIndex);
+            Assert.True(game.StepUntil(() => GameManager.GetGameState == GameManager.GState.GameTraining, 1.5f));
+
+            var player = GameManager.Players[0];
+            player.Position = GameManager.Level.Entities.First(e => e.Type == EntityType.PlayerExit).Position;
+            Assert.True(game.StepUntil(() => GameManager.Level.ReachedExit, 1));
+            Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.GetGameState == GameManager.GState.LevelSelect; }, 5));
+        }
+    }
+}
