@@ -13,7 +13,7 @@ namespace Ninja_Desktop
         /// Built from the same folder as folderName, so Init must have created that folder before
         /// Load or Save opens this path.
         /// </summary>
-        private static readonly string saveName = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "/My Games/ShinobiNoDokutsu/" + "Savegame.bin";
+        private static readonly string saveName = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + "/My Games/ShinobiNoDokutsu/" + "Savegame.bin";
         private const string folderName = "/My Games/ShinobiNoDokutsu";
 
         #region Properties
@@ -26,9 +26,9 @@ namespace Ninja_Desktop
         /// </summary>
         public static void Init()
         {
-            if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + folderName))
+            if (!Directory.Exists(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + folderName))
             {
-                Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + folderName);
+                Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile) + folderName);
             }
 
             // SetDefaultDatas replaces this object, so the brightness set here is overwritten by

@@ -69,6 +69,7 @@ namespace Ninja_Desktop.Tests
         {
             SaveManager.Data.CurrentLevel = 5;
             SaveManager.Save();
+            Assert.Single(Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "My Games"), "Savegame.bin", SearchOption.AllDirectories));
             SaveManager.Data.CurrentLevel = 0;
             SaveManager.Load();
             GameManager.SetGameState = GameManager.GState.Play;
