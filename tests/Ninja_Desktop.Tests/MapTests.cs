@@ -5,7 +5,6 @@ using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Ninja_Desktop.Entities;
 using Xunit;
 
 namespace Ninja_Desktop.Tests
