@@ -344,17 +344,17 @@ namespace Ninja_Desktop
                 //Start it again with the new value set
                 if (_shader == ShaderMode.SpriteDeform)
                 {
-                    SpriteBatch.Begin(SpriteSortMode.FrontToBack, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
+                    SpriteBatch.Begin(SpriteSortMode.Deferred, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
                         effectsShaders[0], Matrix.Identity);
                 }
                 else if(_shader == ShaderMode.BossDeform)
                 {
-                    SpriteBatch.Begin(SpriteSortMode.FrontToBack, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
+                    SpriteBatch.Begin(SpriteSortMode.Deferred, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
                         effectsShaders[1], Matrix.Identity);
                 }                    
                 else
                 {
-                    SpriteBatch.Begin(SpriteSortMode.FrontToBack, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
+                    SpriteBatch.Begin(SpriteSortMode.Deferred, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
                         null, Matrix.Identity);
                 }
                     
@@ -451,7 +451,7 @@ namespace Ninja_Desktop
             MatrixResMult = Matrix.CreateScale(resMultiplicator, resMultiplicator, 1);
 
             //From now everything i draw, It'll be in the low-res version
-            SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone,
+            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone,
                 null, MatrixResMult);
         }
 

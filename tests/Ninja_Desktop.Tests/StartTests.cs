@@ -45,6 +45,10 @@ namespace Ninja_Desktop.Tests
             game.Tap(Keys.X);
             Assert.Equal(GameManager.GState.Briefing, GameManager.GetGameState);
             Assert.Equal(0, GameManager.LevelIndex);
+            // Page 1 covers the intro room: black where the room's left wall lies behind it.
+            game.StepSeconds(2.2f);
+            Color wall = game.BackBuffer()[8 * 3 + 1 + 120 * 3 * 1280];
+            Assert.True(wall.R + wall.G + wall.B < 30, wall.ToString());
 
             Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.LevelIndex == 1; }, 30));
             Assert.True(game.StepUntil(() => GameManager.GetGameState == GameManager.GState.GameArcade, 3));
