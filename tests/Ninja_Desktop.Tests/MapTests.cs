@@ -51,6 +51,21 @@ namespace Ninja_Desktop.Tests
         }
 
         [Fact]
+        public void AWideRoomDrawsItsTilesWhereTheCameraShowsThem()
+        {
+            game.PlayRoom(30);
+            var player = GameManager.Players[0];
+            player.Position = new Vector2(31 * 16 + 8, 12 * 16 + 8);
+            Camera.Reset(player.Position);
+            game.Step();
+            Assert.True(Camera.Position.X > 100);
+            // Room 30's second pair of traps, columns 33-34 of its floor row.
+            int x = (int)(33 * 16 + 8 - Camera.Position.X);
+            Color trap = game.BackBuffer()[x * 3 + 1 + (13 * 16 + 8) * 3 * 1280];
+            Assert.True(trap.R > 150 && trap.G < 80, trap.ToString());
+        }
+
+        [Fact]
         public void DyingOnATrapRespawnsThePlayerAtTheStart()
         {
             game.PlayRoom(2);
