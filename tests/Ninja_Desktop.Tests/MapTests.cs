@@ -66,6 +66,60 @@ namespace Ninja_Desktop.Tests
         }
 
         [Fact]
+        public void PauseResumesInPlaceRestartsTheRoomAndQuitsToTheMenuOrTheRoomList()
+        {
+            game.PlayRoom(2);
+            var player = GameManager.Players[0];
+            Vector2 start = player.Position;
+            TestGame.Hold(Keys.Right);
+            game.StepSeconds(0.4f);
+            TestGame.Hold();
+            game.StepSeconds(0.5f);
+            Vector2 moved = player.Position;
+            Assert.True(moved.X > start.X + 20);
+
+            game.Tap(Keys.Enter);
+            Assert.Equal(GameManager.GState.Pause, GameManager.GetGameState);
+            game.Tap(Keys.X);
+            Assert.Equal(GameManager.GState.GameArcade, GameManager.GetGameState);
+            Assert.Equal(2, GameManager.LevelIndex);
+            Assert.True(Vector2.Distance(moved, player.Position) < 1, player.Position.ToString());
+
+            game.Tap(Keys.Enter);
+            game.Tap(Keys.Down);
+            game.Tap(Keys.X);
+            Assert.Equal(2, GameManager.LevelIndex);
+            Assert.Equal(start.X, player.Position.X, 1f);
+
+            game.StepSeconds(1.2f);
+            game.Tap(Keys.Enter);
+            game.Tap(Keys.Up);
+            game.Tap(Keys.X);
+            Assert.Equal(GameManager.GState.MainMenu, GameManager.GetGameState);
+
+            game.PlayRoom(1, GameManager.GState.GameTraining);
+            game.Tap(Keys.Enter);
+            game.Tap(Keys.Up);
+            game.Tap(Keys.X);
+            Assert.Equal(GameManager.GState.LevelSelect, GameManager.GetGameState);
+        }
+
+        [Fact]
+        public void FinishingRoomThirtyLeadsToTheEndingThenThePlayMenuAndANewGame()
+        {
+            SaveManager.SetDefaultScores();
+            game.PlayRoom(30);
+            GameManager.Players[0].Position = GameManager.Level.Entities.First(e => e.Type == EntityType.PlayerExit).Position;
+            Assert.True(game.StepUntil(() => GameManager.Level.ReachedExit, 1));
+            Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.GetGameState == GameManager.GState.EndGame; }, 5));
+            Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.GetGameState == GameManager.GState.Play; }, 5));
+
+            // Continue no longer resumes at room 30: it begins with the briefing.
+            game.Tap(Keys.X);
+            Assert.Equal(GameManager.GState.Briefing, GameManager.GetGameState);
+        }
+
+        [Fact]
         public void DyingOnATrapRespawnsThePlayerAtTheStart()
         {
             game.PlayRoom(2);

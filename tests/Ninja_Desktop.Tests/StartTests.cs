@@ -80,6 +80,48 @@ namespace Ninja_Desktop.Tests
         }
 
         [Fact]
+        public void OptionsAreSavedOnLeavingAndAnotherVersionLoadsTheDefaults()
+        {
+            SaveManager.SetDefaultScores();
+            SaveManager.Data.ScoresBest[3].Percent = 50;
+            GameManager.SetGameState = GameManager.GState.MainMenu;
+            game.Step(2);
+            game.Tap(Keys.Down);
+            game.Tap(Keys.X);
+            Assert.Equal(GameManager.GState.Options, GameManager.GetGameState);
+            try
+            {
+                // Filter to VGA, brightness down, SHOW FPS on, music down.
+                foreach (Keys key in new[] { Keys.Down, Keys.Down, Keys.Down, Keys.Right, Keys.Down, Keys.Down, Keys.Left, Keys.Down, Keys.Right, Keys.Down, Keys.Left, Keys.Down, Keys.Down })
+                    game.Tap(key);
+                // RESET SCORES: the first confirm only asks.
+                game.Tap(Keys.X);
+                Assert.Equal(50, SaveManager.Data.ScoresBest[3].Percent);
+                game.Tap(Keys.X);
+                Assert.Equal(0, SaveManager.Data.ScoresBest[3].Percent);
+                game.Tap(Keys.Escape);
+                Assert.Equal(GameManager.GState.MainMenu, GameManager.GetGameState);
+
+                SaveManager.Init();
+                SaveManager.Load();
+                Assert.Equal(new object[] { 1, 2, true, 4 }, new object[] { SaveManager.Data.Filter, SaveManager.Data.Brightness, SaveManager.Data.ShowFPS, SaveManager.Data.VolumeMusic });
+
+                string file = Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "My Games"), "Savegame.bin", SearchOption.AllDirectories).Single();
+                byte[] bytes = File.ReadAllBytes(file);
+                BitConverter.GetBytes(10).CopyTo(bytes, 0);
+                File.WriteAllBytes(file, bytes);
+                SaveManager.Load();
+                Assert.Equal(new object[] { 2, 3, false, 5 }, new object[] { SaveManager.Data.Filter, SaveManager.Data.Brightness, SaveManager.Data.ShowFPS, SaveManager.Data.VolumeMusic });
+                Assert.Equal(11, BitConverter.ToInt32(File.ReadAllBytes(file), 0));
+            }
+            finally
+            {
+                SaveManager.Data.Filter = 0;
+                SaveManager.Data.ShowFPS = false;
+            }
+        }
+
+        [Fact]
         public void PlayedSoundsAreLogged()
         {
             var output = new StringWriter();
