@@ -74,6 +74,12 @@ namespace Ninja_Desktop.Tests
             StepSeconds(1.2f);
         }
 
+        /// <summary>
+        /// Index in BackBuffer() of the game pixel (_x, _y): the 426x240 screen is drawn 3x, one
+        /// pixel in from the left of the 1280x720 window.
+        /// </summary>
+        public static int Pixel(int _x, int _y) { return _x * 3 + 1 + _y * 3 * 1280; }
+
         public Color[] BackBuffer()
         {
             var pixels = new Color[GraphicsDevice.PresentationParameters.BackBufferWidth * GraphicsDevice.PresentationParameters.BackBufferHeight];

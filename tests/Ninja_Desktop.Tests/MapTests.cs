@@ -61,7 +61,7 @@ namespace Ninja_Desktop.Tests
             Assert.True(Camera.Position.X > 100);
             // Room 30's second pair of traps, columns 33-34 of its floor row.
             int x = (int)(33 * 16 + 8 - Camera.Position.X);
-            Color trap = game.BackBuffer()[x * 3 + 1 + (13 * 16 + 8) * 3 * 1280];
+            Color trap = game.BackBuffer()[TestGame.Pixel(x, 13 * 16 + 8)];
             Assert.True(trap.R > 150 && trap.G < 80, trap.ToString());
         }
 

@@ -47,7 +47,7 @@ namespace Ninja_Desktop.Tests
             Assert.Equal(0, GameManager.LevelIndex);
             // Page 1 covers the intro room: black where the room's left wall lies behind it.
             game.StepSeconds(2.2f);
-            Color wall = game.BackBuffer()[8 * 3 + 1 + 120 * 3 * 1280];
+            Color wall = game.BackBuffer()[TestGame.Pixel(8, 120)];
             Assert.True(wall.R + wall.G + wall.B < 30, wall.ToString());
 
             Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.LevelIndex == 1; }, 30));
@@ -72,7 +72,7 @@ namespace Ninja_Desktop.Tests
             game.Step(2);
             // The summary box's white frame, left of the centre of the 1280x720 window.
             Color[] after = game.BackBuffer();
-            int frame = (213 - 95) * 3 + 360 * 1280;
+            int frame = TestGame.Pixel(213 - 95, 120);
             Assert.True(after[frame].R > 200 && after[frame].G > 200 && after[frame].B > 200);
             Assert.NotEqual(before[frame], after[frame]);
 
