@@ -74,10 +74,9 @@ namespace Ninja_Desktop
         public void Default()
         {
             Life = defaultLife;
-            // Angle is reset to 0 here, not to AngleDefault as set in the constructor.
             Position = new Vector2(DefaultPosition.X + Offset.X + master.Offset.X, DefaultPosition.Y + Offset.Y + master.Offset.Y);
 
-            Angle = 0;
+            Angle = angleDefault;
             PathID = 0;
         }
 

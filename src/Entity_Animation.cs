@@ -111,7 +111,6 @@ namespace Ninja_Desktop
                 if (distance <= _speed)
                 {
                     behaviorState = BehaviorState.PathPoints;
-                    _pathID++;
                 }
                 else
                 {
@@ -143,10 +142,9 @@ namespace Ninja_Desktop
                         Vector2 toDest = _finalPoint - _position;
                         float distToMove = toDest.Length();
                         
-                        // This compares against the full speed, not the budget left, so a point
-                        // closer than speed but farther than what remains is reached in one step
-                        // and can overshoot the budget for that frame.
-                        if (distToMove > _speed)
+                        // A point farther than the budget left is only moved toward, so the
+                        // frame never goes past speed.
+                        if (distToMove > _speed - distMoved)
                         {
                             toDest.Normalize();
                             _velocity = toDest * (_speed - distMoved);

@@ -197,15 +197,16 @@ namespace Ninja_Desktop
             Life = DefaultLife;
             TurnOn();
             fireTimer1 = 0f;
-            // Starting at pi puts the ninja at rest, 160 pixels below spawn, until the first leap.
-            fireTimer2 = MathHelper.Pi;
+            // Starting at pi on the arc puts the ninja at rest, 160 pixels below spawn, until the
+            // first leap.
+            fireTimer2 = MathHelper.Pi * 0.725f;
             Position = new Vector2(PositionDefault.X, PositionDefault.Y);
             Type = DefaultType;
             behaviorState = BehaviorState.Zero;
             animState = AnimState.Idle;
             spriteEntity.PlayAnimation(SpriteSet.AnimMove);
-            // A fixed one-second delay; the configured wait time is not used on reset.
-            WaitTimer = -1.0f;
+            // The configured wait time, counted up from below zero.
+            WaitTimer = -Math.Abs(DefaultWaitTime);
         }
 
         public override void Draw(GameTime _gameTime)

@@ -73,9 +73,9 @@ namespace Ninja_Desktop
                 }
                 else
                 {
-                    // WaitTimer is never below zero here because of the branch above, so this runs
-                    // when WaitTimer is exactly zero.
-                    if ((animState == AnimState.Idle) && (WaitTimer <= 0f) && (SpriteSet.AnimIdle != null))
+                    // WaitTimer is never below zero here because of the branch above, so a wait of
+                    // zero goes straight on to the born or move animation.
+                    if ((animState == AnimState.Idle) && (WaitTimer < 0f) && (SpriteSet.AnimIdle != null))
                     {
                         animState = AnimState.Idle;
                         spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
@@ -166,7 +166,6 @@ namespace Ninja_Desktop
                 else
                 {
                     behaviorState = BehaviorState.PathPoints;
-                    _pathID++;
                     return;
                 }
             }
@@ -189,9 +188,9 @@ namespace Ninja_Desktop
                         Vector2 direction = pathVector - _position;
                         float dist = direction.Length();
                         
-                        // Compares against full Speed, not the remaining budget, so a point closer
-                        // than Speed is always reached this frame.
-                        if (dist > _speed)
+                        // Compares against the remaining budget, so a point farther than what is
+                        // left is only moved toward this frame.
+                        if (dist > _speed - movLeft)
                         {
                             direction.Normalize();
                             _velocity = direction * (_speed - movLeft);

@@ -161,10 +161,10 @@ namespace Ninja_Desktop
                 else
                 {
                     // Once waiting is over, the enemy goes through the born animation if it has
-                    // one, then moves along its path.
+                    // one, then moves along its path. A wait of zero is no wait.
                     if (WaitTimer >= 0f)
                     {
-                        if (WaitTimer <= 0f && animState == AnimState.Idle && SpriteSet.AnimIdle != null)
+                        if (WaitTimer < 0f && animState == AnimState.Idle && SpriteSet.AnimIdle != null)
                         {
                             animState = AnimState.Idle;
                             spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
@@ -284,7 +284,6 @@ namespace Ninja_Desktop
                 else
                 {
                     behaviorState = BehaviorState.PathPoints;
-                    _pathID++;
                 }
             }
             else if (behaviorState == BehaviorState.PathPoints)
@@ -306,7 +305,7 @@ namespace Ninja_Desktop
                         Point offset = Ptemp.Add(Path[_pathID]);
                         Vector2 direction = Vector2.Subtract(new Vector2(offset.X, offset.Y), _position);
                         Distance = direction.Length();
-                        if (Distance > _speed)
+                        if (Distance > _speed - _distance)
                         {
                             direction.Normalize();
                             _velocity = Vector2.Multiply(direction, _speed - _distance);

@@ -36,11 +36,10 @@ namespace Ninja_Desktop
         }
         public override int Hurt(int _damage)
         {
-            // If trigger / door is closed
-            if (animState == AnimState.Idle && HitTimer <= 0)
+            // Each hit switches the lever and its door either way. A blade that stays on the lever
+            // keeps its hit timer full, so one slash switches it only once.
+            if (HitTimer <= 0)
             {
-                HitTimer = MaxHitTime;
-
                 AudioManager.Play(AudioManager.Sounds.Sound_Lever);
                 GameManager.FlashScreen(RenderingManager.ColorHud0 * 0.05f, 0.05f);
 
@@ -58,6 +57,7 @@ namespace Ninja_Desktop
                 }
 
             }
+            HitTimer = MaxHitTime;
             return 0;
         }
         public override void Default()

@@ -368,7 +368,6 @@ namespace Ninja_Desktop
             }
 
             animState = AnimState.Enter;
-            spriteBodyDown.PlayAnimation(animBodyDownEnter);
 
             // Level index 0 runs with input disabled.
             if (GameManager.LevelIndex == 0)
@@ -383,6 +382,8 @@ namespace Ninja_Desktop
 
             spriteBodyUp.PlayAnimation(animBodyUpIdle, RenderingManager.GameSheets[0]);
             spriteBodyDown.PlayAnimation(animBodyDownIdle, RenderingManager.GameSheets[0]);
+            // After the idle clips, which set the sheet, so the body enters with the Enter state.
+            spriteBodyDown.PlayAnimation(animBodyDownEnter);
 
             if (GameManager.GetGameState != GameManager.GState.PressStart)
             {

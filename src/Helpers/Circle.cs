@@ -34,10 +34,11 @@ namespace Ninja_Desktop.Helpers
             Vector2 distanceToCircle = Center - closestPoint;
 
             // If the distance between the center of the circle and the closest point
-            // is less than the circle's radius, there is an intersection
+            // is less than the circle's radius, there is an intersection; a center inside the
+            // rectangle gives zero
             float distanceSquared = distanceToCircle.LengthSquared();
 
-            return distanceSquared > 0 && distanceSquared < Radius * Radius;
+            return distanceSquared < Radius * Radius;
         }
     }
 }

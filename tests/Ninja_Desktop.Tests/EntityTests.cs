@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Ninja_Desktop.Entities;
+using Ninja_Desktop.Helpers;
 using Xunit;
 
 namespace Ninja_Desktop.Tests
@@ -23,6 +25,11 @@ namespace Ninja_Desktop.Tests
         {
             return GameManager.Level.Entities.Where(e => e.Type == _type).ToList();
         }
+
+        /// <summary>
+        /// One 60 fps frame, for entities updated on their own.
+        /// </summary>
+        private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromTicks(166667));
 
         private static TileCollision CollisionAt(Entity_Enemy _entity)
         {
@@ -123,6 +130,11 @@ namespace Ninja_Desktop.Tests
             // Its first slash comes at rest, the next one at the top of its first leap.
             Assert.True(game.StepUntil(() => ninja.BoundingRectangle.Width == 32 && Math.Abs(ninja.Position.Y - ninja.PositionDefault.Y) < 12, 7));
             Assert.Equal(ninja.PositionDefault.X - 28, ninja.BoundingRectangle.X);
+
+            // A ninja given a wait of three seconds is still waiting after two and a half.
+            var waiting = new Entity_Enemy_Ninja_Slash(ninja.PositionDefault, Point.Zero, new SpriteSetNinjaSlash(), new BhvrStand(), FaceDirection.Left, false, 3, 0, 1000, 1, 10, 0, 0, true, 0);
+            for (int i = 0; i < 150; i++) waiting.Update(Frame);
+            Assert.True(waiting.WaitTimer < 0);
         }
 
         [Fact]
@@ -155,7 +167,7 @@ namespace Ninja_Desktop.Tests
         }
 
         [Fact]
-        public void ASlashedLeverOpensItsDoor()
+        public void ASlashedLeverOpensItsDoorAndASecondSlashShutsIt()
         {
             game.PlayRoom(16);
             var door = All(EntityType.Door)[0];
@@ -164,6 +176,63 @@ namespace Ninja_Desktop.Tests
             Slash(lever.Position.X - 16);
             game.Step(5);
             Assert.Equal(TileCollision.Passable, CollisionAt(door));
+            // One slash switches the lever once, however long its blade stays on it.
+            game.StepSeconds(0.6f);
+            Assert.Equal(TileCollision.Passable, CollisionAt(door));
+            Slash(lever.Position.X - 16);
+            game.Step(5);
+            Assert.Equal(TileCollision.Impassable, CollisionAt(door));
+        }
+
+        [Fact]
+        public void PathsSpendNoMoreThanTheSpeedEachFrameAndLoopOnASinglePoint()
+        {
+            game.PlayRoom(1);
+            var anchor = new Point(100, 100);
+            // Points 1 and 4 px on at 3 px a frame: the first frame snaps to the anchor, the next
+            // reaches the first point and spends the 2 px left toward the second.
+            var enemy = new Entity_Enemy_With_Parts(anchor, Point.Zero, new SpriteSetWheel(), new Bhvr { PathPoints = new[] { Point.Zero, new Point(1, 0), new Point(4, 0) } },
+                FaceDirection.Right, false, 0, 0, 1000, 3, 10, 0, 0, true, 0);
+            enemy.Update(Frame);
+            enemy.Update(Frame);
+            Assert.Equal(103, enemy.Position.X, 3);
+
+            // A looping path of one point goes back to that point, frame after frame.
+            var single = new Bhvr { PathPoints = new[] { Point.Zero }, LoopPath = true };
+            var wheel = new Entity_Enemy_Wheel(anchor, Point.Zero, new SpriteSetWheel(), single, FaceDirection.Right, false, 0, 0, 1000, 1, 10, 0, 0, true, 0);
+            var animation = new Entity_Animation(anchor, Point.Zero, new SpriteSetWheel(), single, FaceDirection.Right, false, 0, 0, 1000, 1, 10, 0, 0, true, 0);
+            for (int i = 0; i < 10; i++)
+            {
+                wheel.Update(Frame);
+                animation.Update(Frame);
+            }
+            Assert.Equal(anchor.ToVector2(), wheel.Position);
+            Assert.Equal(anchor.ToVector2(), animation.Position);
+        }
+
+        [Fact]
+        public void AnEnemyWithoutAWaitWakesAtOnceFollowsThePlayerAndResetsItsPartsAngle()
+        {
+            game.PlayRoom(1);
+            var set = new SpriteSetWheel { AnimIdle = new SpriteSetArrow().AnimIdle };
+            var enemy = new Entity_Enemy_With_Parts(new Point(200, 100), Point.Zero, set, new Bhvr { PathPoints = new[] { Point.Zero }, FollowPlayerX = true },
+                FaceDirection.Left, false, 0, 0, 1000, 2, 10, 0, 0, true, 0);
+            for (int i = 0; i < 4; i++) enemy.Update(Frame);
+            // Its path ends on its only point, then it closes in on the player to its left.
+            Assert.True(enemy.Position.X < 200, enemy.Position.ToString());
+
+            var part = new EntityPart(enemy, Point.Zero, Point.Zero, 0.5f, set.AnimMove, 0, new Rectangle(-4, -4, 8, 8), 10, false, true);
+            part.Angle = 2;
+            part.Default();
+            Assert.Equal(0.5f, part.Angle);
+        }
+
+        [Fact]
+        public void ABulletCircleOverlapsARectangleThatHoldsItsCentre()
+        {
+            var rectangle = new Rectangle(0, 0, 16, 16);
+            Assert.True(new Circle(new Vector2(8, 8), 2).Intersects(rectangle));
+            Assert.False(new Circle(new Vector2(19, 8), 2).Intersects(rectangle));
         }
 
         [Fact]
