@@ -17,7 +17,7 @@ namespace Ninja_Desktop
         }
         public static Vector2 Position
         {
-            get { return PositionToVec2; }
+            get { return PositionToVec2 + shakeOffset; }
         } // This is only used for rendering
         public static float ScrollXFrameValue { get; private set; }
         private static FaceDirection Direction;
@@ -147,8 +147,8 @@ namespace Ninja_Desktop
             #region Shaking
 
             // The shake is added after the clamp, so it can briefly push the view past the level
-            // edges. It is also added to the stored position and never taken off, so each frame of
-            // shaking leaves the camera displaced.
+            // edges. It is kept apart from the stored position and only added where Position is
+            // read, so the camera is back in place once the shake ends.
             if (shaking)
             {
                 // Track timer
@@ -176,9 +176,6 @@ namespace Ninja_Desktop
                     0.5f * (int)(shakeOffset.X * 2),
                     0.5f * (int)(shakeOffset.Y * 2)
                     );
-
-                // Add to total camera offset
-                PositionToVec2 += shakeOffset;
             }
 
             #endregion

@@ -341,21 +341,23 @@ namespace Ninja_Desktop
                     curBs = BlendState.NonPremultiplied;
                 }
 
-                //Start it again with the new value set
+                //Start it again with the new value set, in the 426x240 space that PreDraw scales.
+                // SpriteDeform is Immediate, so each sprite is drawn with the parameters set
+                // for it below.
                 if (_shader == ShaderMode.SpriteDeform)
                 {
-                    SpriteBatch.Begin(SpriteSortMode.Deferred, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
-                        effectsShaders[0], Matrix.Identity);
+                    SpriteBatch.Begin(SpriteSortMode.Immediate, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
+                        effectsShaders[0], MatrixResMult);
                 }
                 else if(_shader == ShaderMode.BossDeform)
                 {
                     SpriteBatch.Begin(SpriteSortMode.Deferred, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
-                        effectsShaders[1], Matrix.Identity);
+                        effectsShaders[1], MatrixResMult);
                 }                    
                 else
                 {
                     SpriteBatch.Begin(SpriteSortMode.Deferred, curBs, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullCounterClockwise,
-                        null, Matrix.Identity);
+                        null, MatrixResMult);
                 }
                     
             }
@@ -453,6 +455,8 @@ namespace Ninja_Desktop
             //From now everything i draw, It'll be in the low-res version
             SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone,
                 null, MatrixResMult);
+            SBBlendMode = BlendMode.Blend;
+            SBShaderMode = ShaderMode.None;
         }
 
         /// <summary>
@@ -652,11 +656,19 @@ namespace Ninja_Desktop
                 GraphicsDeviceManager.GraphicsDevice.Clear(ColorBackBlack);
 
                 // Opaque blending is used because the scene fully covers its rectangle, with
-                // nothing to blend under it. RTScreen2 is never drawn on this path.
+                // nothing to blend under it.
                 SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.Opaque, SamplerState.PointClamp, null, null, null, matrix);
                 SpriteBatch.Draw(RTScreen1, rectDraw, Color.White);
 
                 SpriteBatch.End();
+
+                // The boss pass, on its transparent background, is laid over the scene.
+                if (RTBossUsed && !GameManager.GamePaused)
+                {
+                    SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, SamplerState.PointClamp, null, null, null, matrix);
+                    SpriteBatch.Draw(RTScreen2, rectDraw, Color.White);
+                    SpriteBatch.End();
+                }
 
                 //Glow
                 if (SaveManager.Data.Brightness > 3)
@@ -707,7 +719,9 @@ namespace Ninja_Desktop
             GraphicsDeviceManager.GraphicsDevice.Clear(new Color(0f,0f,0f,0f));
 
             SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone,
-                    null, Matrix.Identity);
+                    null, MatrixResMult);
+            SBBlendMode = BlendMode.Blend;
+            SBShaderMode = ShaderMode.None;
         }
 
         /// <summary>
@@ -734,7 +748,9 @@ namespace Ninja_Desktop
             SpriteBatch.End();
 
             SpriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone,
-                   null, Matrix.Identity);
+                   null, MatrixResMult);
+            SBBlendMode = BlendMode.Blend;
+            SBShaderMode = ShaderMode.None;
         }
 
         //------------------------------------------------------------------------------------------
@@ -742,6 +758,7 @@ namespace Ninja_Desktop
         public static void DrawShadowedString(SpriteFont _font, string _value, Vector2 _position, Color _color1, Color _color2)
         {
             CheckDrawOptions(BlendMode.Blend, ShaderMode.None);
+            SpriteBatch.DrawString(_font, _value, _position + Vector2.One, _color2);
             SpriteBatch.DrawString(_font, _value, _position, _color1);
         }
 
@@ -844,6 +861,7 @@ namespace Ninja_Desktop
                 // Rebuilt at the back-buffer size so that the final copy in EndDraw maps pixel for
                 // pixel. This must happen before ApplyChanges, while the preferred sizes hold the
                 // new values.
+                RTPostProcess.Dispose();
                 RTPostProcess = new RenderTarget2D(GraphicsDeviceManager.GraphicsDevice,
                     GraphicsDeviceManager.PreferredBackBufferWidth, GraphicsDeviceManager.PreferredBackBufferHeight);
 

@@ -145,11 +145,10 @@ namespace Ninja_Desktop
 
         public void EndAnimation()
         {
-            // Pointing FrameIndex one past the last frame makes the next Draw index out of range
-            // unless an animation is played first.
+            // Rests on the last frame, which the next Draw can still look up.
             IsOver = true;
             if (Animation != null)
-                FrameIndex = Animation.FrameNames.Length;
+                FrameIndex = Animation.FrameNames.Length - 1;
         }
 
         /// <summary>
@@ -377,12 +376,13 @@ namespace Ninja_Desktop
 
         /// <summary>
         /// This overload has no existence check, so an unknown name throws KeyNotFoundException.
-        /// For a rotated sprite it also swaps the rectangle's X with Y and its width with height.
+        /// For a rotated sprite it also swaps the rectangle's width with its height, since the
+        /// sprite is drawn turned by 90 degrees from the same top-left corner.
         /// </summary>
         public void DrawSprite(string _spriteName, Rectangle _dest, Color _color)
         {
             if (sprites[_spriteName].Rotated)
-                _dest = new Rectangle(_dest.Y, _dest.X, _dest.Height, _dest.Width);
+                _dest = new Rectangle(_dest.X, _dest.Y, _dest.Height, _dest.Width);
 
             DrawSprite(_spriteName, _dest, _color, SpriteEffects.None);
         }
@@ -468,16 +468,11 @@ namespace Ninja_Desktop
         }
 
         /// <summary>
-        /// Also disposes a texture loaded through the ContentManager, so other users of that asset
-        /// lose it as well.
+        /// Lets go of the texture. It belongs to the shared ContentManager, which disposes it when
+        /// unloaded, so other users of that asset keep it.
         /// </summary>
         public void Dispose()
         {
-            if (texture != null)
-            {
-                texture.Dispose();
-            }
-
             texture = null;
         }
     }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;
@@ -48,12 +49,13 @@ namespace Ninja_Desktop
             // through this dictionary.
             TileLayers = ReadTileSets(xDoc, TileSets, TileLayers);
 
-            int gameObjectLayerCount = xDoc.Descendants("objectgroup").Count(); // Number of object layers
+            // Number of object layers read as image layers: all but the Entities group
+            int gameObjectLayerCount = xDoc.Descendants("objectgroup").Count(_group => !_group.Attribute("name").ToString().Contains("Entities"));
 
             int layerCount = xDoc.Descendants("layer").Count(); // Number of tile layers
 
-            // Layers infos stocked in an array
-            _level.LayersInfos = new DataLevelBase.LayerInfos[layerCount];
+            // Layers infos stocked in an array, one for each tile or image layer
+            _level.LayersInfos = new DataLevelBase.LayerInfos[layerCount + gameObjectLayerCount];
 
             // Shared by ref with the readers; each tile or image layer reader advances it once it
             // has finished.
@@ -190,11 +192,11 @@ namespace Ninja_Desktop
                     // Min and Max throw when the layer holds no non-zero id, so a collision layer
                     // needs at least one tile.
                     int maxID = tileArray.Where(x => x > 0).Max();
-                    // Rewrites the data text of the loaded document in place. For example, ids 41
-                    // to 43 become 1 to 3.
+                    // Rewrites the data text of the loaded document in place, whole ids only. For
+                    // example, ids 41 to 43 become 1 to 3.
                     for (int i = minID; i <= maxID; i++)
                     {
-                        childElement.Value = childElement.Value.Replace(i.ToString(), (i - minID + 1).ToString());
+                        childElement.Value = Regex.Replace(childElement.Value, @"\b" + i + @"\b", (i - minID + 1).ToString());
                     }
 
                     //Add the tiles in the collision tiles list
@@ -547,8 +549,9 @@ namespace Ninja_Desktop
                     }
                 }
 
-                //Test if this tileset is a new one (with LEVELBASE image)
-                foreach (XElement localTileSet in childElement.Descendants("tile"))
+                //Test if this tileset is a new one (with LEVELBASE image). Tiles of a sheet tileset
+                //have no image of their own and are already in the grid above.
+                foreach (XElement localTileSet in childElement.Descendants("tile").Where(_tile => _tile.Element("image") != null))
                 {
                     //Take all the informations of the tiles
                     int tileId = localTileSet.GetIntFromAttribute("id") + localTileSet.Parent.GetIntFromAttribute("firstgid");

@@ -65,7 +65,8 @@ namespace Ninja_Desktop.Helpers
             if (attr == null)
                 return double.NaN;
             double value;
-            bool success = double.TryParse(attr.Value, out value);
+            bool success = double.TryParse(attr.Value, System.Globalization.NumberStyles.Float,
+                System.Globalization.CultureInfo.InvariantCulture, out value);
             return success ? value : double.NaN;
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Ninja_Desktop.Entities;
 using Xunit;
 
 namespace Ninja_Desktop.Tests
@@ -63,11 +64,64 @@ namespace Ninja_Desktop.Tests
                 }
             }
 
-            // BossDeform draws through its parameters.
+            // BossDeform draws through its parameters, and under the plain filter its pass shows
+            // over the scene.
+            GameManager.SetGameState = GameManager.GState.MainMenu;
             RenderingManager.PreDraw(new GameTime());
             RenderingManager.PrepareDrawBossDeformShader();
+            RenderingManager.SpriteBatchDraw(RenderingManager.BlendMode.Blend, RenderingManager.ShaderMode.None, RenderingManager.TextureBlank, new Rectangle(100, 100, 10, 10), Color.White);
             RenderingManager.EndDrawWithBossShader(0.5f, 0.5f);
             RenderingManager.EndDraw();
+            Assert.Equal(Color.White, game.BackBuffer()[TestGame.Pixel(105, 105)]);
+        }
+
+        [Fact]
+        public void ABatchReopenedForAnotherBlendKeepsTheScaleAndEachFrameStartsPlain()
+        {
+            // The first frame ends in additive blend; the second adds twice, then draws plain.
+            var red = new Color(100, 0, 0);
+            for (int frame = 0; frame < 2; frame++)
+            {
+                RenderingManager.PreDraw(new GameTime());
+                RenderingManager.SpriteBatchDraw(RenderingManager.BlendMode.Add, RenderingManager.ShaderMode.None, RenderingManager.TextureBlank, new Rectangle(100, 100, 10, 10), red);
+                if (frame == 1)
+                {
+                    RenderingManager.SpriteBatchDraw(RenderingManager.BlendMode.Add, RenderingManager.ShaderMode.None, RenderingManager.TextureBlank, new Rectangle(100, 100, 10, 10), red);
+                    RenderingManager.SpriteBatchDraw(RenderingManager.BlendMode.Blend, RenderingManager.ShaderMode.None, RenderingManager.TextureBlank, new Rectangle(200, 100, 10, 10), Color.White);
+                }
+                RenderingManager.EndDraw();
+            }
+            Color[] pixels = game.BackBuffer();
+            Assert.Equal(200, pixels[TestGame.Pixel(105, 105)].R);
+            Assert.Equal(Color.White, pixels[TestGame.Pixel(205, 105)]);
+        }
+
+        [Fact]
+        public void SheetsDrawRotatedSpritesInPlaceEndedAnimationsOnTheirLastFrameAndKeepSharedTextures()
+        {
+            SpriteSheet sheet = RenderingManager.GameSheets[0];
+            Rectangle wheel = sheet.Sprites["Wheel 1"].Bounds;
+            sheet.Sprites["Rotated"] = new Sprite("Rotated", wheel.X, wheel.Y, wheel.Width, wheel.Height, 0, 0) { Rotated = true };
+            var impact = new SpriteAnimated();
+            impact.PlayAnimation(new SpriteSetArrow().AnimImpact, sheet);
+            impact.EndAnimation();
+            RenderingManager.PreDraw(new GameTime());
+            try
+            {
+                // A rotated sprite fills the rectangle it is given, turned where it lies.
+                sheet.DrawSprite("Rotated", new Rectangle(200, 20, 30, 10), Color.White);
+                impact.Draw(new GameTime(), new Vector2(100, 100));
+            }
+            finally
+            {
+                RenderingManager.EndDraw();
+                sheet.Sprites.Remove("Rotated");
+            }
+            Assert.NotEqual(Color.Black, game.BackBuffer()[TestGame.Pixel(215, 25)]);
+
+            // A second sheet over the same asset lets go of it without spoiling it for the first.
+            new SpriteSheet("Sprites/sheetG01").Dispose();
+            Assert.False(sheet.Texture.IsDisposed);
         }
 
         [Theory]

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using Ninja_Desktop.Helpers;
 using Xunit;
 
 namespace Ninja_Desktop.Tests
@@ -47,6 +49,44 @@ namespace Ninja_Desktop.Tests
             {
                 Assert.Contains(wheel + " left", names);
                 Assert.Contains(wheel + " right", names);
+            }
+        }
+
+        [Fact]
+        public void MapsMayAddImageLayersAndTilePropertiesAndDecimalsReadAlikeInAnyCulture()
+        {
+            string folder = Path.Combine(RenderingManager.Content.RootDirectory, "Maps");
+            XDocument map = XDocument.Load(Path.Combine(folder, "Level01.tmx"));
+            // A property on a tile of the sheet tileset, and an object group drawn as an image layer.
+            map.Root.Element("tileset").Add(new XElement("tile", new XAttribute("id", 0), new XElement("properties")));
+            map.Root.Add(new XElement("objectgroup", new XAttribute("name", "Clouds"),
+                new XElement("object", new XAttribute("gid", 1), new XAttribute("x", 0), new XAttribute("y", 16), new XAttribute("width", 16), new XAttribute("height", 16))));
+            string file = Path.Combine(folder, "Level99.tmx");
+            map.Save(file);
+            try
+            {
+                DataLevelBase level = TiledMapManager.LoadLevel(99);
+                Assert.Equal(3, level.LayersInfos.Length);
+                Assert.Equal("Tiles", level.LayersInfos[2].Segments[0].SegmentTexture.TextureMaterial);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+
+            // Dots are decimal points whatever the culture uses, as for floats.
+            CultureInfo current = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                Assert.Equal(1.5, new XElement("property", new XAttribute("value", "1.5")).GetDoubleFromAttribute("value"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = current;
             }
         }
 
