@@ -208,8 +208,9 @@ namespace Ninja_Desktop
                 RenderingManager.SpriteBatchDraw(RenderingManager.BlendMode.Blend, RenderingManager.ShaderMode.None, RenderingManager.TextureBlank, RenderingManager.ScreenBounds, flashColor * (flashTimer / flashTotal));
 
 
-            //Draw The Screen
-            ScreenManager.DrawScreen(_gameTime);
+            //Draw The Screen over the level; menu screens were drawn above
+            if (GameState >= GState.Pause)
+                ScreenManager.DrawScreen(_gameTime);
 
         }
         private static void DrawBulletsAndImpacts(GameTime _gameTime)
@@ -291,7 +292,7 @@ namespace Ninja_Desktop
             {
                 TimerTotal = TimerTotal.Add(Level.TimeLapsed);
             }
-            else TimerTotal.Add(TimeSpan.Zero);
+            else TimerTotal = TimeSpan.Zero;
 
             Level = new Level(levelIndex);
             // Players exist after Init, and the forced start places each one at the new level's

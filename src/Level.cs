@@ -483,9 +483,9 @@ namespace Ninja_Desktop
             ReachedExit = true;
 
             // Score slot 1 is training and slot 0 is everything else. Percent is the share of
-            // torches removed. Example: 3 of 4 left gives 100 - 75 = 25. Lives are taken from
-            // player 0 only.
-            SaveManager.SetScore(GameManager.GetGameState == GameManager.GState.GameTraining ? 1 : 0, GameManager.LevelIndex, new ScoreEntry { Time = TimeLapsed.TotalSeconds, Percent = 100 - (int)(100f * torchesCount / torchesCountMAX), Life = GameManager.Players[0].Lives });
+            // torches removed. Example: 3 of 4 left gives 100 - 75 = 25; a room without torches
+            // gives 100. Lives are taken from player 0 only.
+            SaveManager.SetScore(GameManager.GetGameState == GameManager.GState.GameTraining ? 1 : 0, GameManager.LevelIndex, new ScoreEntry { Time = TimeLapsed.TotalSeconds, Percent = torchesCountMAX == 0 ? 100 : 100 - (int)(100f * torchesCount / torchesCountMAX), Life = GameManager.Players[0].Lives });
             SaveManager.Save();
         }
         private void PlayerKilled(int _playerID, bool _killedByEnemy)

@@ -56,17 +56,8 @@ namespace Ninja_Desktop
                     {
                         try
                         {
-                            // A file shorter than four bytes throws here and resets to defaults,
-                            // but the finally block still runs and checks the version of the fresh
-                            // defaults.
                             Data.Version = reader.ReadInt32();
-                        }
-                        catch
-                        {
-                            SetDefaultDatas();
-                        }
-                        finally
-                        {
+
                             // Only a file stamped 11 is parsed; any other version is discarded and
                             // rewritten with defaults. Changing the layout needs a new version
                             // number here and in SetDefaultDatas.
@@ -89,7 +80,7 @@ namespace Ninja_Desktop
 
                                 // The loop counts come from the current array lengths, 31 each, so
                                 // the file must hold exactly that many entries; a truncated file
-                                // throws EndOfStreamException here, outside the try.
+                                // throws EndOfStreamException, and the catch resets to defaults.
                                 for (int i = 0; i < Data.ScoresCurrent.Length; i++)
                                 {
                                     Data.ScoresCurrent[i].Time = reader.ReadDouble();
@@ -120,6 +111,12 @@ namespace Ninja_Desktop
                             {
                                 SetDefaultDatas();
                             }
+                        }
+                        catch
+                        {
+                            // A file too short for its version or its fields, as a write cut off
+                            // leaves it, resets to defaults.
+                            SetDefaultDatas();
                         }
                     }
                 }

@@ -115,9 +115,9 @@ namespace Ninja_Desktop
                 for (int i = 1; i < SaveManager.Data.Unlocked.Length; i++) {
                     time = time.Add(TimeSpan.FromMilliseconds((int)(SaveManager.Data.ScoresCurrent[i].Time * 1000d)));
                 }
-                // Shows the TimeSpan's minutes, seconds and milliseconds components. For example,
-                // 125.5 s in total reads "02:05:500".
-                hudString = "TOTAL TIME: " + time.Minutes.ToString("00") + ":" + time.Seconds.ToString("00") + ":" + time.Milliseconds.ToString("000");
+                // Shows the whole minutes, hours included, then the seconds and milliseconds
+                // components. For example, 125.5 s in total reads "02:05:500".
+                hudString = "TOTAL TIME: " + ((int)time.TotalMinutes).ToString("00") + ":" + time.Seconds.ToString("00") + ":" + time.Milliseconds.ToString("000");
                 hudStringSize = RenderingManager.HudFonts[0].MeasureString(hudString);
                 RenderingManager.DrawShadowedString(RenderingManager.HudFonts[0], hudString, new Vector2(RenderingManager.ScreenCenter.X - hudStringSize.X / 2, RenderingManager.ScreenCenter.Y - 16), RenderingManager.ColorHud0, RenderingManager.ColorHudShadow1);
 

@@ -153,8 +153,9 @@ namespace Ninja_Desktop {
 			// 32.
 			int offY = -(3 * 16);
 			// The cursor arrows blink, shown for the first 0.15 s of every 0.3 s, and are also
-			// drawn whenever holdButtonTimer has reached holdButtonLimit.
-			if(GameManager.StateTimer % 0.3f < 0.15f || holdButtonTimer >= holdButtonLimit) {
+			// drawn while a held key repeats: Update restarts holdButtonTimer from zero at each
+			// step, so it stays at or above zero then.
+			if(GameManager.StateTimer % 0.3f < 0.15f || holdButtonTimer >= 0) {
 				if(choice < 10) {
 					RenderingManager.GameSheets[0].DrawSprite("Arrow", new Vector2(RenderingManager.ScreenCenter.X - 64 - 140, 5 * 16 + 4 + offY + (choice % 10 * 16)), RenderingManager.ColorHud0);
 					RenderingManager.GameSheets[0].DrawSprite("Arrow", new Vector2(RenderingManager.ScreenCenter.X + 64 - 140, 5 * 16 + 4 + offY + (choice % 10 * 16)), RenderingManager.ColorHud0, SpriteEffects.FlipHorizontally);

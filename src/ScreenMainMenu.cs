@@ -187,7 +187,7 @@ namespace Ninja_Desktop
 
             // The arrows blink at 0.15 s on and off, but stay solid while a held key is repeating,
             // so the cursor is never hidden mid-scroll.
-            if (GameManager.StateTimer % 0.3f < 0.15f || holdButtonTimer >= holdButtonLimit)
+            if (GameManager.StateTimer % 0.3f < 0.15f || holdButtonTimer >= 0)
             {
                 RenderingManager.GameSheets[0].DrawSprite(
                     "Arrow",

@@ -34,13 +34,13 @@ namespace Ninja_Desktop
                 MenuScreens[i].Update(_gameTime);
             }
 
-            // When the timer runs out the fade stops on the next update, so the overlay disappears
-            // completely.
+            // When the timer runs out a fade-in stops on the next update, so the overlay disappears
+            // completely; a fade-out stays dark until the next fade-in.
             if (fadeTimer > 0)
             {
                 fadeTimer -= (float)_gameTime.ElapsedGameTime.TotalSeconds;
             }
-            else
+            else if (fadeWay == FadeWays.In)
             {
                 fadeWay = FadeWays.None;
             }

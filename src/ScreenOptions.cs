@@ -328,7 +328,7 @@ namespace Ninja_Desktop
             RenderingManager.DrawShadowedString(RenderingManager.HudFonts[0], "OPTIONS", new Vector2(RenderingManager.ScreenCenter.X - hudStringSize.X / 2f, 32f + lineHeight), RenderingManager.ColorHud0, RenderingManager.ColorHudShadow1);
             
             //Arrow
-            if (GameManager.StateTimer % 0.3f < 0.15f  ||  holdButtonTimer >= holdButtonLimit)
+            if (GameManager.StateTimer % 0.3f < 0.15f  ||  holdButtonTimer >= 0)
             {
                 // BACK is a short centred label, so its arrows sit closer (±32) than the ±96 used
                 // for the wide label/value rows.

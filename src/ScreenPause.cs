@@ -175,9 +175,9 @@ namespace Ninja_Desktop
             // Volver al juego
             if (InputManager.IsAnyPressingBack(false))
             {
-                // Back always resumes as arcade, whatever mode was paused. While held, both flags
+                // Back resumes the play mode that was paused, as Resume does. While held, both flags
                 // stay set so neither input fires on release.
-                if (!wasBackPressed) { ChangeGameState(GameManager.GState.GameArcade); return; }
+                if (!wasBackPressed) { ChangeGameState(GameManager.GetLastGameState == GameManager.GState.GameTraining ? GameManager.GState.GameTraining : GameManager.GState.GameArcade); return; }
                 else { backPressed = true; start1Pressed = true; }
             }
 
@@ -209,7 +209,7 @@ namespace Ninja_Desktop
                 RenderingManager.TextureBlank, RenderingManager.ScreenBounds, RenderingManager.ColorBackBlack);
             // Blinks every 0.3 s, but stays solid while auto-repeat runs. Arrows sit 4 px above
             // each label, with rows 16 px apart starting at -12.
-            if (GameManager.StateTimer % 0.3f < 0.15f || (holdButtonTimer >= holdButtonLimit))
+            if (GameManager.StateTimer % 0.3f < 0.15f || (holdButtonTimer >= 0))
             {
                 RenderingManager.GameSheets[0].DrawSprite("Arrow",
                     new Vector2(RenderingManager.ScreenCenter.X - 48, RenderingManager.ScreenCenter.Y - 12 + choice * 16),

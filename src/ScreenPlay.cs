@@ -242,7 +242,7 @@ namespace Ninja_Desktop
             int left = -48;
             // The arrows blink, shown for 0.15 s of each 0.3 s, but stay solid while auto-repeat
             // is running so the moving cursor stays visible.
-            if (GameManager.StateTimer % 0.3f < 0.15f || (holdButtonTimer >= holdButtonLimit))
+            if (GameManager.StateTimer % 0.3f < 0.15f || (holdButtonTimer >= 0))
             {
                 // Each row is 16 px below the last; the arrows sit 4 px below each label's top
                 // (labels start at +16, arrows at +20).

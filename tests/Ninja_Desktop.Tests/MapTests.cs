@@ -139,6 +139,9 @@ namespace Ninja_Desktop.Tests
 
             game.PlayRoom(1, GameManager.GState.GameTraining);
             game.Tap(Keys.Enter);
+            game.Tap(Keys.Escape);
+            Assert.Equal(GameManager.GState.GameTraining, GameManager.GetGameState);
+            game.Tap(Keys.Enter);
             game.Tap(Keys.Up);
             game.Tap(Keys.X);
             Assert.Equal(GameManager.GState.LevelSelect, GameManager.GetGameState);
@@ -149,9 +152,12 @@ namespace Ninja_Desktop.Tests
         {
             SaveManager.SetDefaultScores();
             game.PlayRoom(30);
+            GameManager.TimerTotal = TimeSpan.FromMinutes(5);
             GameManager.Players[0].Position = GameManager.Level.Entities.First(e => e.Type == EntityType.PlayerExit).Position;
             Assert.True(game.StepUntil(() => GameManager.Level.ReachedExit, 1));
             Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.GetGameState == GameManager.GState.EndGame; }, 5));
+            // Wrapping back to the intro starts the total play time again.
+            Assert.Equal(TimeSpan.Zero, GameManager.TimerTotal);
             Assert.True(game.StepUntil(() => { game.Tap(Keys.X); return GameManager.GetGameState == GameManager.GState.Play; }, 5));
 
             // Continue no longer resumes at room 30: it begins with the briefing.

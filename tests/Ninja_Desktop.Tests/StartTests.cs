@@ -113,6 +113,16 @@ namespace Ninja_Desktop.Tests
                 SaveManager.Load();
                 Assert.Equal(new object[] { 2, 3, false, 5 }, new object[] { SaveManager.Data.Filter, SaveManager.Data.Brightness, SaveManager.Data.ShowFPS, SaveManager.Data.VolumeMusic });
                 Assert.Equal(11, BitConverter.ToInt32(File.ReadAllBytes(file), 0));
+
+                // A file cut short, within its version or within its fields, loads the defaults too.
+                foreach (int length in new[] { 2, 40 })
+                {
+                    SaveManager.Data.Filter = 1;
+                    SaveManager.Save();
+                    File.WriteAllBytes(file, File.ReadAllBytes(file).Take(length).ToArray());
+                    SaveManager.Load();
+                    Assert.Equal(2, SaveManager.Data.Filter);
+                }
             }
             finally
             {
