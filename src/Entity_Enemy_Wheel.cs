@@ -67,8 +67,8 @@ namespace Ninja_Desktop
                 else if (WaitTimer < 0f || GameManager.GetGameState == GameManager.GState.Frozen)
                 {
                     WaitTimer += elapsedTime;
-                    Point pnt = PointExtension.Add(PositionDefault, Offset);
-                    Position = new Vector2(pnt.X, pnt.Y);
+                    Point offset = PointExtension.Add(PositionDefault, Offset);
+                    Position = new Vector2(offset.X, offset.Y);
                     return;
                 }
                 else
@@ -151,12 +151,12 @@ namespace Ninja_Desktop
             {
 
                 Point startPosition = pos.Add(Path[_pathID]);
-                Vector2 StarVector = new Vector2(startPosition.X, startPosition.Y);
-                Vector2 direction = StarVector - _position;
+                Vector2 startVector = new Vector2(startPosition.X, startPosition.Y);
+                Vector2 direction = startVector - _position;
 
                 // Within one step of the target it snaps the state forward without moving, so the
                 // last fraction of distance is picked up by the path step.
-                if (Vector2.Distance(_position, StarVector) > _speed)
+                if (Vector2.Distance(_position, startVector) > _speed)
                 {
                     direction.Normalize();
                     _velocity = direction * _speed;

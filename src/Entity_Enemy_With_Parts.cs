@@ -207,8 +207,8 @@ namespace Ninja_Desktop
                         WaitTimer += elapsed;
                         // While waiting, the enemy stays pinned at its default position plus
                         // offset.
-                        Point temp = PositionDefault.Add(Offset);
-                        Position = new Vector2(temp.X, temp.Y);
+                        Point offset = PositionDefault.Add(Offset);
+                        Position = new Vector2(offset.X, offset.Y);
                     }
                 }
             }
@@ -257,22 +257,22 @@ namespace Ninja_Desktop
         /// </summary>
         protected override void MoveOnPath(ref int _pathID, ref Vector2 _position, ref Vector2 _velocity, Point _defaultPos)
         {
-            Point Ptemp = _defaultPos.Add(Offset);
+            Point start = _defaultPos.Add(Offset);
             float _speed = Speed;
 
             if (FollowCamera) 
-                Ptemp.X += (int)Camera.Position.X - camOffsetOnWake;
+                start.X += (int)Camera.Position.X - camOffsetOnWake;
             
             //Move into entity Default position at start
             if (behaviorState == BehaviorState.Zero)
             {
                 // On the first move the enemy snaps to its start point rather than sliding there.
-                _position = new Vector2(Ptemp.X, Ptemp.Y);
+                _position = new Vector2(start.X, start.Y);
                 behaviorState = BehaviorState.PathPoints;
             }
             else if (behaviorState == BehaviorState.StartOffset)
             {
-                Point pos = Ptemp.Add(Path[_pathID]);
+                Point pos = start.Add(Path[_pathID]);
                 Vector2 offsetValue = new Vector2(pos.X, pos.Y);
                 Vector2 direction = Vector2.Subtract(offsetValue, _position);
                 if (Vector2.Distance(_position, offsetValue) > _speed)
@@ -288,8 +288,8 @@ namespace Ninja_Desktop
             }
             else if (behaviorState == BehaviorState.PathPoints)
             {
-                float _distance = 0f;
-                float Distance;
+                float distMoved = 0f;
+                float distToMove;
 
                 // With FollowCamera, the current position is carried along with this frame's
                 // camera scroll before the path step.
@@ -300,17 +300,17 @@ namespace Ninja_Desktop
                     // Several close path points can be passed in one update, spending the step's
                     // leftover distance on each. For example, with speed 3, a point 1 away is
                     // reached and the remaining 2 goes toward the next one.
-                    while (_distance < _speed)
+                    while (distMoved < _speed)
                     {
-                        Point offset = Ptemp.Add(Path[_pathID]);
+                        Point offset = start.Add(Path[_pathID]);
                         Vector2 direction = Vector2.Subtract(new Vector2(offset.X, offset.Y), _position);
-                        Distance = direction.Length();
-                        if (Distance > _speed - _distance)
+                        distToMove = direction.Length();
+                        if (distToMove > _speed - distMoved)
                         {
                             direction.Normalize();
-                            _velocity = Vector2.Multiply(direction, _speed - _distance);
+                            _velocity = Vector2.Multiply(direction, _speed - distMoved);
                             _position = _position + _velocity;
-                            _distance += _speed - _distance; break;
+                            distMoved += _speed - distMoved; break;
                         }
                         else
                         {
@@ -319,21 +319,21 @@ namespace Ninja_Desktop
                             if (_pathID == Path.Length - 1)
                             {
                                 if (direction != Vector2.Zero) direction.Normalize();
-                                _velocity = Vector2.Multiply(direction, Distance);
+                                _velocity = Vector2.Multiply(direction, distToMove);
                                 _position = _position + _velocity;
-                                _distance = Speed;
+                                distMoved = Speed;
                                 behaviorState = BehaviorState.End; break;
                             }
                             else
                             {
-                                if (Distance != 0f)
+                                if (distToMove != 0f)
                                 {
                                     direction.Normalize();
-                                    _velocity = Vector2.Multiply(direction, Distance);
+                                    _velocity = Vector2.Multiply(direction, distToMove);
                                     _position = _position + _velocity;
                                 }
                                 _pathID++;
-                                _distance += Distance;
+                                distMoved += distToMove;
                             }
                         }
                     }

@@ -305,7 +305,7 @@ namespace Ninja_Desktop
                 "Down Die 1",
                 "empty"
             });
-            animBodyDownExit = new SpriteAnimation("playerBodyDownExit", false, MaxWallJumpOverride, new String[]
+            animBodyDownExit = new SpriteAnimation("playerBodyDownExit", false, 0.125f, new String[]
             {
                 "Down Exit 1",
                 "Down Exit 2",
@@ -436,7 +436,7 @@ namespace Ninja_Desktop
 
             #endregion
 
-            #region Autputrage
+            #region Timers
 
             // The jump buffer remembers a press for a short window, so a press just before landing
             // or grabbing still counts. The window is reset every frame to MaxWallJumpOverride,

@@ -157,10 +157,10 @@ namespace Ninja_Desktop
 
             //For Config
             Point[] allRes = new Point[Microsoft.Xna.Framework.Graphics.GraphicsAdapter.DefaultAdapter.SupportedDisplayModes.Count()];
-            int arI = 0;
+            int resCount = 0;
             foreach (DisplayMode dm in GraphicsAdapter.DefaultAdapter.SupportedDisplayModes)
             {
-                bool s = false;
+                bool listed = false;
                 for (int i = 0; i < allRes.Length; i++)
                 {
                     // Collects each distinct width and height pair only once. Unused slots at the
@@ -169,15 +169,15 @@ namespace Ninja_Desktop
                     {
                         if (allRes[i].Y == dm.Height)
                         {
-                            s = true;
+                            listed = true;
                             break;
                         }
                     }
                 }
-                if (s == false)
+                if (listed == false)
                 {
-                    allRes[arI] = new Point(dm.Width, dm.Height);
-                    arI++;
+                    allRes[resCount] = new Point(dm.Width, dm.Height);
+                    resCount++;
                 }
             }
 
@@ -268,9 +268,9 @@ namespace Ninja_Desktop
         /// Takes the flat texture id from GetTextureId. An id of -1 or any id past the sprite count
         /// throws IndexOutOfRangeException.
         /// </summary>
-        public static int GetGameSheetId(int _texureId)
+        public static int GetGameSheetId(int _textureId)
         {
-            return TextureSheetIds[_texureId];
+            return TextureSheetIds[_textureId];
         }
 
         /// <summary>

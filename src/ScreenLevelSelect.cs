@@ -34,7 +34,7 @@ namespace Ninja_Desktop {
 			start1Pressed = false;
 			backPressed = false;
 			// This is 31 entries in total: 30 rooms plus BACK.
-			int choiceLenght = 21 + 10;
+			int choiceLength = 21 + 10;
 			// While nothing is held, holdButtonTimer sits at -0.3. On the first held frame the sum
 			// equals -0.3 + elapsed exactly, so the cursor moves at once. After that it waits
 			// until the timer climbs to 0.15, a 0.45 s initial delay, and then repeats every 0.15
@@ -43,10 +43,10 @@ namespace Ninja_Desktop {
 				holdButtonTimer += elapsed;
 				if(holdButtonTimer == (holdButtonLimit * -2.0) + elapsed) {
 					// Moving down from BACK (30) wraps to room 1 (choice 0).
-					choice = (choice + 1) % choiceLenght;
+					choice = (choice + 1) % choiceLength;
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);
 				} else if(holdButtonTimer >= holdButtonLimit) {
-					choice = (choice + 1) % choiceLenght;
+					choice = (choice + 1) % choiceLength;
 					holdButtonTimer = 0.0f;
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);
 				}
@@ -56,13 +56,13 @@ namespace Ninja_Desktop {
 					choice -= 1;
 					if(choice < 0) {
 						// Moving up from room 1 wraps to BACK.
-						choice = choiceLenght - 1;
+						choice = choiceLength - 1;
 					}
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);
 				} else if(holdButtonTimer >= holdButtonLimit) {
 					choice -= 1;
 					if(choice < 0) {
-						choice = choiceLenght - 1;
+						choice = choiceLength - 1;
 					}
 					holdButtonTimer = 0.0f;
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);
@@ -70,10 +70,10 @@ namespace Ninja_Desktop {
 			} else if(choice < 20 && InputManager.IsAnyPressingRight()) {
 				holdButtonTimer += elapsed;
 				if(holdButtonTimer == (holdButtonLimit * -2.0) + elapsed) {
-					choice = (choice + 10) % choiceLenght;
+					choice = (choice + 10) % choiceLength;
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);
 				} else if(holdButtonTimer >= holdButtonLimit) {
-					choice = (choice + 10) % choiceLenght;
+					choice = (choice + 10) % choiceLength;
 					holdButtonTimer = 0.0f;
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);
 				}
@@ -82,13 +82,13 @@ namespace Ninja_Desktop {
 				if(holdButtonTimer == (holdButtonLimit * -2.0) + elapsed) {
 					choice -= 10;
 					if(choice < 0) {
-						choice = choiceLenght + 30;
+						choice = choiceLength + 30;
 					}
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);
 				} else if(holdButtonTimer >= holdButtonLimit) {
 					choice -= 10;
 					if(choice < 0) {
-						choice = choiceLenght + 30;
+						choice = choiceLength + 30;
 					}
 					holdButtonTimer = 0.0f;
 					AudioManager.Play(AudioManager.Sounds.Sound_Menu_Move);

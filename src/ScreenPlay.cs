@@ -358,16 +358,16 @@ namespace Ninja_Desktop
             }
 
             // Percent
-            float porce = 0;
+            float percent = 0;
             for (int i = 1; i < SaveManager.Data.Unlocked.Length; i++)
             {
-                porce += SaveManager.Data.ScoresBest[i].Percent;
+                percent += SaveManager.Data.ScoresBest[i].Percent;
             }
             // Divides by ScoresBest.Length - 1, not by how many entries were summed; the two
             // counts match only when both arrays are the same length.
-            porce = porce / (SaveManager.Data.ScoresBest.Length - 1);
+            percent = percent / (SaveManager.Data.ScoresBest.Length - 1);
             // Truncated, not rounded, and padded to three digits: 57.9 shows as 057%.
-            hudString += "  " + ((int)porce).ToString("000") + "%";
+            hudString += "  " + ((int)percent).ToString("000") + "%";
 
             // Lifes
             int lives = 0;

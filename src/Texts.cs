@@ -20,11 +20,11 @@ namespace Ninja_Desktop
         /// </summary>
         public const string str_0003 = "0.9";
         public const string str_0016 = "PRESENTS";
-        public const string str_0017 = "SHINOBI NO DOKUTSU - ";
-        public const string str_0030 = "PLAY";
         /// <summary>
         /// The trailing space and dash show the title is meant to have more text appended after it.
         /// </summary>
+        public const string str_0017 = "SHINOBI NO DOKUTSU - ";
+        public const string str_0030 = "PLAY";
         public const string str_0034 = "OPTIONS";
         public const string str_0035 = "QUIT";
         public const string str_0036 = "CONTINUE";
