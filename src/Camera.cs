@@ -49,7 +49,7 @@ namespace Ninja_Desktop
         {
             return new Rectangle(
                 PositionToPoint.X - 64,
-                PositionToPoint.Y - (128),
+                PositionToPoint.Y - 128,
                 RenderingManager.ScreenSizeVirtual.X + 128,
                 RenderingManager.ScreenSizeVirtual.Y + 256
                 );
@@ -73,7 +73,7 @@ namespace Ninja_Desktop
 
             // ScrollCamera reads Players[0], so calling it before players exist would throw.
             if (GameManager.Players != null)      // only scroll once players exist
-                ScrollCamera((float)5.0f); // bypass the waitDelay in scrollCamera()
+                ScrollCamera(5.0f); // bypass the waitDelay in scrollCamera()
         }
         /// <summary>
         /// Moves the camera at a fixed speed whenever the player is outside a dead zone. The
@@ -84,9 +84,9 @@ namespace Ninja_Desktop
         {
             float factorH = 0.2f;		    // Percentage of play_surface width to set as scroll zone   (centered horizontally)
             float offsetH = RenderingManager.ScreenSizeVirtual.X / 6;	// Horizontal offset to begin moving towards the left and right zone    (default = 1/6 play_surface width)
-            int peaceSpeedH = (int)(120); // Peaceful horizontal scrolling speed
+            int peaceSpeedH = 120; // Peaceful horizontal scrolling speed
             float factorV = 0.2f;	            // Vertical scroll zone
-            int peaceSpeedV = (int)(140);	// Peaceful vertical scrolling
+            int peaceSpeedV = 140;	// Peaceful vertical scrolling
 
             // Camera direction according to the player
             if (Direction == FaceDirection.Left && GameManager.Players[0].Direction == FaceDirection.Right && GameManager.Players[0].GetVelocity().X > 0.25f)
@@ -132,7 +132,7 @@ namespace Ninja_Desktop
 
             // Quarter speed for the horizontal scroller if player is hanging
             if (GameManager.Players[0].IsHanging)
-                notPushed_H_X /= (float)4;
+                notPushed_H_X /= 4;
 
             // Store current X scroll in a static field (must be before ClampCameraInLevel())
             ScrollXFrameValue = notPushed_H_X;

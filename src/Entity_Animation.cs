@@ -250,11 +250,10 @@ namespace Ninja_Desktop
             // This tint is computed but Draw passes ColorHud0, so hits do not show.
             Color color = (HitTimer > 0) ? new Color(1.0f, 0.8f, 0.8f) : RenderingManager.ColorHud0;
 
-            Vector2 _position = Position;
             // Nothing is drawn once a non-looping clip has finished.
             if (!(spriteEntity.IsOver))
-                spriteEntity.Draw(_gameTime, new Vector2(_position.X - Camera.Position.X + SpriteSet.SpriteOffset.X,
-                    _position.Y - Camera.Position.Y + SpriteSet.SpriteOffset.Y), angle, effect, RenderingManager.ColorHud0);
+                spriteEntity.Draw(_gameTime, new Vector2(Position.X - Camera.Position.X + SpriteSet.SpriteOffset.X,
+                    Position.Y - Camera.Position.Y + SpriteSet.SpriteOffset.Y), angle, effect, RenderingManager.ColorHud0);
         }
     }
 }

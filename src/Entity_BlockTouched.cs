@@ -90,11 +90,10 @@ namespace Ninja_Desktop
         {
             SpriteEffects flip = (SpriteEffects)Direction;
             Color color = RenderingManager.ColorHud0;
-            Vector2 pos = Position;
 
             // Drawn at whole-pixel positions and without the sprite set's offset, unlike the other
             // entities.
-            spriteEntity.Draw(_gameTime, new Vector2((int)(pos.X - Camera.Position.X), (int)(pos.Y - Camera.Position.Y)), new Vector2(zoom), angle, flip, color);
+            spriteEntity.Draw(_gameTime, new Vector2((int)(Position.X - Camera.Position.X), (int)(Position.Y - Camera.Position.Y)), new Vector2(zoom), angle, flip, color);
         }
     }
 }

@@ -112,9 +112,7 @@ namespace Ninja_Desktop
                 GameManager.FlashScreen(RenderingManager.ColorHud0 * 0.05f, 0.05f);
             }
 
-            int _retourDeDegats = 0;
-
-            return _retourDeDegats;
+            return 0;
         }
 
         public override void Default()
@@ -145,10 +143,8 @@ namespace Ninja_Desktop
             SpriteEffects effect = (SpriteEffects)Direction;
             Color color = RenderingManager.ColorHud0;
 
-            Vector2 _position = Position;
-
-            spriteEntity.Draw(_gameTime, new Vector2(_position.X - Camera.Position.X + SpriteSet.SpriteOffset.X,
-                _position.Y - Camera.Position.Y + SpriteSet.SpriteOffset.Y), new Vector2(zoom), angle, effect, color);
+            spriteEntity.Draw(_gameTime, new Vector2(Position.X - Camera.Position.X + SpriteSet.SpriteOffset.X,
+                Position.Y - Camera.Position.Y + SpriteSet.SpriteOffset.Y), new Vector2(zoom), angle, effect, color);
         }
     }
 }

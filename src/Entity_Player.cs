@@ -865,7 +865,7 @@ namespace Ninja_Desktop
 
                 if ((!wasJumping && (IsOnGround || timerAir < timerMaxAir || IsHanging || CheckWallJump())) || timerJump > 0.0f)
                 {
-                    timerJump += (float)_elapsed;
+                    timerJump += _elapsed;
                     if (timerAir <= 0.08f)
                     {
                         // An epsilon hang timer blocks regrabbing the ceiling for this frame only,
@@ -1226,7 +1226,7 @@ namespace Ninja_Desktop
                 {
                     if (i < 2)
                     {
-                        float offsetB = -32 + 32 + 32 * i;
+                        float offsetB = 32 * i;
                         // During the freeze, the first two charges spread out horizontally and the
                         // last two vertically. The spread scales with the time left, FrozenTimer
                         // minus StateTimer.
@@ -1234,7 +1234,7 @@ namespace Ninja_Desktop
                     }
                     else
                     {
-                        float offsetB = -32 + 32 + 32 * (i - 2);
+                        float offsetB = 32 * (i - 2);
                         spriteFrozenCharges[i].Draw(_gameTime, new Vector2(Position.X - Camera.Position.X + (cinematicOffset.X), (int)(Position.Y) - Camera.Position.Y + (cinematicOffset.Y) + offset + (offsetB * (GameManager.FrozenTimer - GameManager.StateTimer))), new Vector2(1.0f), 0, effect, color);
                     }
                 }

@@ -74,9 +74,8 @@ namespace Ninja_Desktop
         public override void Draw(GameTime _gameTime)
         {
             Color color = RenderingManager.ColorHud0;
-            Vector2 pos = Position;
 
-            spriteEntity.Draw(_gameTime, new Vector2(pos.X - Camera.Position.X + SpriteSet.SpriteOffset.X, pos.Y - Camera.Position.Y + SpriteSet.SpriteOffset.Y), new Vector2(zoom), angle, SpriteEffects.None, color);
+            spriteEntity.Draw(_gameTime, new Vector2(Position.X - Camera.Position.X + SpriteSet.SpriteOffset.X, Position.Y - Camera.Position.Y + SpriteSet.SpriteOffset.Y), new Vector2(zoom), angle, SpriteEffects.None, color);
         }
     }
 }

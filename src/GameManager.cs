@@ -344,9 +344,7 @@ namespace Ninja_Desktop
 
         public static void ExitGame()
         {
-            {
-                Environment.Exit(0);
-            }
+            Environment.Exit(0);
         }
     }
 }

@@ -24,14 +24,12 @@ namespace Ninja_Desktop
                     // 0 - Ninja Pad
                     if(_id < 4)
                     {
-                        int[] _temp0 = { 1, 1, 0, 0, 0, 1, 2, 3, 7, 6 };
-                        Pinput = _temp0;
+                        Pinput = new int[] { 1, 1, 0, 0, 0, 1, 2, 3, 7, 6 };
                     }
                     // 1 - Default 360
                     else
                     {
-                        int[] _temp1 = { 4, 4, 0, 0, 0, 1, 2, 3, 4, 5 };
-                        Pinput = _temp1;
+                        Pinput = new int[] { 4, 4, 0, 0, 0, 1, 2, 3, 4, 5 };
                     }
                 }
             }
@@ -53,8 +51,7 @@ namespace Ninja_Desktop
                 }
                 // Key order must match the column order: arrows, then X, V, C, B for A, B, X, Y,
                 // then Enter for Start and Escape for Back.
-                Microsoft.Xna.Framework.Input.Keys[] _temp = { Microsoft.Xna.Framework.Input.Keys.Up, Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Left, Microsoft.Xna.Framework.Input.Keys.Right, Microsoft.Xna.Framework.Input.Keys.X, Microsoft.Xna.Framework.Input.Keys.V, Microsoft.Xna.Framework.Input.Keys.C, Microsoft.Xna.Framework.Input.Keys.B, Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Escape };
-                inputKeyboard = _temp;
+                inputKeyboard = new Microsoft.Xna.Framework.Input.Keys[] { Microsoft.Xna.Framework.Input.Keys.Up, Microsoft.Xna.Framework.Input.Keys.Down, Microsoft.Xna.Framework.Input.Keys.Left, Microsoft.Xna.Framework.Input.Keys.Right, Microsoft.Xna.Framework.Input.Keys.X, Microsoft.Xna.Framework.Input.Keys.V, Microsoft.Xna.Framework.Input.Keys.C, Microsoft.Xna.Framework.Input.Keys.B, Microsoft.Xna.Framework.Input.Keys.Enter, Microsoft.Xna.Framework.Input.Keys.Escape };
             }
             // Update
             public void Update()

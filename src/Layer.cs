@@ -39,7 +39,7 @@ namespace Ninja_Desktop
                     // Full textures are culled by their on-screen width, which is the source
                     // height when rotated; tile segments are always 16 pixels wide.
                     int shifting = (LayerInfos.Segments[i].SegmentTexture.IsFullTexture) ?
-                        (rotated) ? drawRect.Height : drawRect.Width : (rotated) ? 16 : 16;
+                        (rotated) ? drawRect.Height : drawRect.Width : 16;
 
                     // ScrollSpeed scales camera motion for parallax; at 0.5 a camera at X 200
                     // shifts the layer by 100.
@@ -59,15 +59,15 @@ namespace Ninja_Desktop
                             if (rotated)
                             {
                                 drawRect = new Rectangle(
-                                drawRect.X + drawRect.Width - (1 + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y) * 16 - (int)(Math.Round((refPoint.Y - 0.5f) * (float)drawRect.Width * 2, MidpointRounding.AwayFromZero)),
-                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * 16 - (int)(Math.Round((refPoint.X - 0.5f) * (float)drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                drawRect.X + drawRect.Width - (1 + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y) * 16 - (int)(Math.Round((refPoint.Y - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * 16 - (int)(Math.Round((refPoint.X - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
                                 16, 16);
                             }
                             else
                             {
                                 drawRect = new Rectangle(
-                                drawRect.X + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * 16 - (int)(Math.Round((refPoint.X - 0.5f) * (float)drawRect.Width * 2, MidpointRounding.AwayFromZero)),
-                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y * 16 - (int)(Math.Round((refPoint.Y - 0.5f) * (float)drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                drawRect.X + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * 16 - (int)(Math.Round((refPoint.X - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y * 16 - (int)(Math.Round((refPoint.Y - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
                                 16, 16);
                             }
                         }
@@ -76,7 +76,7 @@ namespace Ninja_Desktop
                         if (rotated)
                         {
                             orient = MathHelper.ToRadians(-90);
-                            refPoint = new Vector2((float)(Math.Round(1.0 * drawRect.Width, MidpointRounding.AwayFromZero)), (float)(Math.Round((refPoint.X - 0.5f) * drawRect.Height, MidpointRounding.AwayFromZero)));
+                            refPoint = new Vector2(drawRect.Width, (float)(Math.Round((refPoint.X - 0.5f) * drawRect.Height, MidpointRounding.AwayFromZero)));
                         }
                         else { refPoint = new Vector2((float)(Math.Round((refPoint.X - 0.5f) * drawRect.Width, MidpointRounding.AwayFromZero)), (float)(Math.Round((refPoint.Y - 0.5f) * drawRect.Height, MidpointRounding.AwayFromZero))); }
                         RenderingManager.SpriteBatchDraw((RenderingManager.BlendMode)(LayerInfos.BlendMode),

@@ -169,7 +169,7 @@ namespace Ninja_Desktop
                     // 0. A non-digit gives -1 from GetNumericValue, then -2 after the shift, which
                     // LoadTile rejects.
                     var tileType = (int)Char.GetNumericValue(dataLevel.CollisionTiles[y][x]) - 1;
-                    Tiles[x, y] = LoadTile(tileType--, x, y);
+                    Tiles[x, y] = LoadTile(tileType, x, y);
                 }
             // The camera is reset only after the entities are built, so the start point id is
             // already known.
@@ -230,7 +230,7 @@ namespace Ninja_Desktop
                 }
                 else if (i == doorsEntitiesID.Length - 1)
                 {
-                    throw new NotSupportedException(string.Format("Level can't have more than 5 doors!"));
+                    throw new NotSupportedException("Level can't have more than 5 doors!");
                 }
             }
         }
@@ -245,7 +245,7 @@ namespace Ninja_Desktop
                 }
                 else if (i == leversEntitiesID.Length - 1)
                 {
-                    throw new NotSupportedException(string.Format("Level can't have more than 5 levers!"));
+                    throw new NotSupportedException("Level can't have more than 5 levers!");
                 }
             }
         }
@@ -541,7 +541,7 @@ namespace Ninja_Desktop
                 }
                 else if (i == leversEntitiesID.Length - 1)
                 {
-                    throw new NotSupportedException(string.Format("Level don't have this lever!"));
+                    throw new NotSupportedException("Level don't have this lever!");
                 }
             }
         }

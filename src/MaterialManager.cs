@@ -23,7 +23,7 @@ namespace Ninja_Desktop
             }
             MatSlot = _materials.Length;
             // Each material's id is simply its index in Materials.
-            MaterialsIDs = new int[Materials.Count()];
+            MaterialsIDs = new int[Materials.Length];
             for (int i = 0; i < MaterialsIDs.Length; i++)
                 MaterialsIDs[i] = i;
         }

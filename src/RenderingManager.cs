@@ -156,7 +156,7 @@ namespace Ninja_Desktop
 
 
             //For Config
-            Point[] allRes = new Point[Microsoft.Xna.Framework.Graphics.GraphicsAdapter.DefaultAdapter.SupportedDisplayModes.Count()];
+            Point[] allRes = new Point[GraphicsAdapter.DefaultAdapter.SupportedDisplayModes.Count()];
             int resCount = 0;
             foreach (DisplayMode dm in GraphicsAdapter.DefaultAdapter.SupportedDisplayModes)
             {
@@ -479,7 +479,7 @@ namespace Ninja_Desktop
 
             // 0.5625 is 9/16. A display taller than 16:9 fits by width and leaves bars above and
             // below; any other display fits by height.
-            letterBox = ((float)_screenHeight / (float)_screenWidth) > 0.5625f;   //0.5625f standard ratio
+            letterBox = ((float)_screenHeight / _screenWidth) > 0.5625f;   //0.5625f standard ratio
 
             if (letterBox)
             {

@@ -206,11 +206,11 @@ namespace Ninja_Desktop
                 if (sheet.Sprites[Animation.FrameNames[FrameIndex]].Rotated)
                 {
                     _angle += MathHelper.ToRadians(90);
-                    Origin = new Vector2((float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Height, MidpointRounding.AwayFromZero));
                 }
                 else
                 {
-                    Origin = new Vector2((float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Height, MidpointRounding.AwayFromZero));
                 }
             }
             else if (_spriteEffects == SpriteEffects.FlipVertically)
@@ -218,11 +218,11 @@ namespace Ninja_Desktop
                 if (sheet.Sprites[Animation.FrameNames[FrameIndex]].Rotated)
                 {
                     _angle += MathHelper.ToRadians(90);
-                    Origin = new Vector2((float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Height, MidpointRounding.AwayFromZero));
                 }
                 else
                 {
-                    Origin = new Vector2((float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Height, MidpointRounding.AwayFromZero));
                 }
             }
             else if (_spriteEffects == (SpriteEffects.FlipHorizontally | SpriteEffects.FlipVertically))
@@ -230,11 +230,11 @@ namespace Ninja_Desktop
                 if (sheet.Sprites[Animation.FrameNames[FrameIndex]].Rotated)
                 {
                     _angle += MathHelper.ToRadians(-90);
-                    Origin = new Vector2((float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Height, MidpointRounding.AwayFromZero));
                 }
                 else
                 {
-                    Origin = new Vector2((float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X) * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Height, MidpointRounding.AwayFromZero));
                 }
             }
             else  // SpriteEffects.None
@@ -242,17 +242,17 @@ namespace Ninja_Desktop
                 if (sheet.Sprites[Animation.FrameNames[FrameIndex]].Rotated)
                 {
                     _angle += MathHelper.ToRadians(-90);
-                    Origin = new Vector2((float)Math.Round((double)((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round((1.0f - sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y) * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Height, MidpointRounding.AwayFromZero));
                 }
                 else
                 {
-                    Origin = new Vector2((float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Width), MidpointRounding.AwayFromZero), (float)Math.Round((double)(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Height), MidpointRounding.AwayFromZero));
+                    Origin = new Vector2((float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.X * _source.Width, MidpointRounding.AwayFromZero), (float)Math.Round(sheet.Sprites[Animation.FrameNames[FrameIndex]].Origin.Y * _source.Height, MidpointRounding.AwayFromZero));
                 }
             }
 
             // Snaps the position to half-pixel steps. Example: 10.74 becomes (int)21.48 / 2 =
             // 10.5.
-            _position = new Vector2((float)0.5 * (int)(_position.X * 2.0), (float)0.5 * (int)(_position.Y * 2.0));
+            _position = new Vector2(0.5f * (int)(_position.X * 2.0), 0.5f * (int)(_position.Y * 2.0));
             RenderingManager.SpriteBatchDraw(RenderingManager.BlendMode.Blend, RenderingManager.ShaderMode.None, sheet.Texture, _position, _source, _color, _angle, Origin, _zoom, _spriteEffects, 0.0f);
         }
 

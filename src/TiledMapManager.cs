@@ -41,13 +41,10 @@ namespace Ninja_Desktop
 
             //store the level tile Sets
             var TileSets = new Dictionary<int, DataLevelBase.TileInTextureInfos>();
-            var secondTexturesMaterials = new Dictionary<Vector3, string>();
-
-            int TileLayers = 0;
 
             // Tile sets must be read before any layer, since every layer resolves its tile ids
             // through this dictionary.
-            TileLayers = ReadTileSets(xDoc, TileSets, TileLayers);
+            int TileLayers = ReadTileSets(xDoc, TileSets, 0);
 
             // Number of object layers read as image layers: all but the Entities group
             int gameObjectLayerCount = xDoc.Descendants("objectgroup").Count(_group => !_group.Attribute("name").ToString().Contains("Entities"));
@@ -286,13 +283,12 @@ namespace Ninja_Desktop
         /// <param name="TileSets">Where are stored all the tile sets informations.</param>
         private static void ReadEntitiesLayers(DataLevelBase level, XElement objectElement, Dictionary<int, DataLevelBase.TileInTextureInfos> TileSets, ref int currentLayer, ref int currentSegment)
         {
-            // Allocate EntityInfos instances
+            // Allocate EntityInfos instances. Replaces any earlier EntitiesInfos and does not advance
+            // currentLayer, so an entity group takes no slot in LayersInfos.
             level.EntitiesInfos = new DataLevelBase.EntityInfos[objectElement.Descendants("object").Count()];
 
             // Now we want to add all the entities of the layer.
             int currentEntity = 0;
-            // Replaces any earlier EntitiesInfos and does not advance currentLayer, so an entity
-            // group takes no slot in LayersInfos.
             string textureName;
 
             // The position is the object's center, using integer halves: x 32, y 96 and size 32 by
@@ -307,7 +303,7 @@ namespace Ninja_Desktop
                 // Fill the level entity info
                 level.EntitiesInfos[currentEntity] = new DataLevelBase.EntityInfos
                     {
-                        Type = GetEntityType(TileSets[childElement.GetIntFromAttribute("gid")].TextureMaterial),
+                        Type = GetEntityType(textureName),
                         Position = new Point(childElement.GetIntFromAttribute("x") + childElement.GetIntFromAttribute("width") / 2,
                                              childElement.GetIntFromAttribute("y") - childElement.GetIntFromAttribute("height") / 2),
                         PosOffset = new Point(0, 0),
@@ -529,10 +525,10 @@ namespace Ninja_Desktop
                     int firstId = childElement.GetIntFromAttribute("firstgid");
                     int nbOfTiles = childElement.GetIntFromAttribute("tilecount");
                     int nbOfTilesByRow = childElement.GetIntFromAttribute("columns");
-                    string[] textureMaterialPath = childElement.Descendants("image").FirstOrDefault().Attributes("source").FirstOrDefault().Value.ToString().Split('/');
+                    string[] textureMaterialPath = childElement.Descendants("image").FirstOrDefault().Attributes("source").FirstOrDefault().Value.Split('/');
                     // The last path segment minus its last four characters, so "tiles/cave.png"
                     // gives "cave".
-                    var textureMaterialName = textureMaterialPath[textureMaterialPath.Count() - 1].Remove(textureMaterialPath[textureMaterialPath.Count() - 1].Length - 4, 4);
+                    var textureMaterialName = textureMaterialPath[textureMaterialPath.Length - 1].Remove(textureMaterialPath[textureMaterialPath.Length - 1].Length - 4, 4);
 
                     // Gids firstgid to firstgid + tilecount - 1 map to a column and row in the
                     // sheet: firstgid 1 with 8 columns puts gid 11 at (2, 1). Add throws on a
@@ -557,9 +553,8 @@ namespace Ninja_Desktop
                     int tileId = localTileSet.GetIntFromAttribute("id") + localTileSet.Parent.GetIntFromAttribute("firstgid");
                     // Tile ids are local to their tileset; adding the parent firstgid makes them
                     // global, so id 3 under firstgid 65 becomes gid 68.
-                    IEnumerable<XElement> tileImages = localTileSet.Descendants("image");
-                    string[] textureMaterialPath = localTileSet.Descendants("image").FirstOrDefault().Attributes("source").FirstOrDefault().Value.ToString().Split('/');
-                    var textureMaterialName = textureMaterialPath[textureMaterialPath.Count() - 1].Remove(textureMaterialPath[textureMaterialPath.Count() - 1].Length - 4, 4);
+                    string[] textureMaterialPath = localTileSet.Descendants("image").FirstOrDefault().Attributes("source").FirstOrDefault().Value.Split('/');
+                    var textureMaterialName = textureMaterialPath[textureMaterialPath.Length - 1].Remove(textureMaterialPath[textureMaterialPath.Length - 1].Length - 4, 4);
 
                     // Store all the tiles in the dictionnary for easy research thanks to the texture name.
                     TileSets.Add(tileId, new DataLevelBase.TileInTextureInfos

@@ -26,9 +26,7 @@ namespace Ninja_Desktop.Helpers
         {
             // Find the closest point to the circle within the rectangle
             Vector2 closestPoint = new Vector2(MathHelper.Clamp(Center.X, rectangle.Left, rectangle.Right),
-                
-
-            MathHelper.Clamp(Center.Y, rectangle.Top, rectangle.Bottom));
+                MathHelper.Clamp(Center.Y, rectangle.Top, rectangle.Bottom));
 
             // Calculate the distance between the circle's center and this closest point
             Vector2 distanceToCircle = Center - closestPoint;

@@ -19,7 +19,7 @@ namespace Ninja_Desktop.Helpers
             int index = 8 - source.Length;
             foreach (bool b in source)
             {
-                result |= (byte) (((b ? 1 : 0) & 1) << (7 - index));
+                result |= (byte) ((b ? 1 : 0) << (7 - index));
 
                 index++;
             }
@@ -42,7 +42,7 @@ namespace Ninja_Desktop.Helpers
             {
                 // Element i takes bit i, and the reverse below puts the most significant bit
                 // first: 5 ends as five false, then true, false, true.
-                result[i] = (b & (1 << i)) == 0 ? false : true;
+                result[i] = (b & (1 << i)) != 0;
             }
 
             // reverse the array

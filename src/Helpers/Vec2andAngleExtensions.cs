@@ -17,7 +17,7 @@ namespace Ninja_Desktop.Helpers
         }
         public static Vector2 GetVector2(this double _angle)
         {
-            return new Vector2((-(float)(Math.Cos(_angle))), -((float)Math.Sin(_angle)));
+            return new Vector2(-(float)Math.Cos(_angle), -(float)Math.Sin(_angle));
         }
     }
 }
