@@ -189,8 +189,8 @@ namespace Ninja_Desktop
         {
             // Tiles are 16 px, so a level 40 tiles wide with a 320 px screen gives a maximum X of
             // 320.
-            int maxBoundX = ((Level.Width) * 16) - (RenderingManager.ScreenSizeVirtual.X);
-            int maxBoundY = ((Level.Height) * 16) - (RenderingManager.ScreenSizeVirtual.Y);
+            int maxBoundX = (Level.Width * Tile.Width) - (RenderingManager.ScreenSizeVirtual.X);
+            int maxBoundY = (Level.Height * Tile.Height) - (RenderingManager.ScreenSizeVirtual.Y);
 
             PositionToVec2 = new Vector2(
                 MathHelper.Clamp(PositionToVec2.X + _camX, 0, maxBoundX),

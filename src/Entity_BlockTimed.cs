@@ -40,7 +40,7 @@ namespace Ninja_Desktop
                     spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
                     // Tile index is the pixel position divided by 16; the block must sit inside
                     // the level grid or this indexing goes out of range.
-                    Level.Tiles[(int)(Position.X / 16f), (int)(Position.Y / 16f)].Collision = TileCollision.Impassable;
+                    Level.Tiles[(int)(Position.X / Tile.Width), (int)(Position.Y / Tile.Height)].Collision = TileCollision.Impassable;
                     // Each phase lasts 4 seconds. Subtracting 4 instead of resetting to zero keeps
                     // leftover time, so frame jitter does not drift the cycle.
                     if (WaitTimer >= 4f)
@@ -56,7 +56,7 @@ namespace Ninja_Desktop
                     // stays solid while the opening frames play.
                     if (spriteEntity.FrameIndex > 3)
                     {
-                        Level.Tiles[(int)(Position.X / 16f), (int)(Position.Y / 16f)].Collision = TileCollision.Passable;
+                        Level.Tiles[(int)(Position.X / Tile.Width), (int)(Position.Y / Tile.Height)].Collision = TileCollision.Passable;
                     }
                     if (WaitTimer >= 4f)
                     {

@@ -38,7 +38,7 @@ namespace Ninja_Desktop
                     spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
                     // This writes the tile every frame while idle, which restores the solid tile
                     // after the reset.
-                    Level.Tiles[(int)(Position.X / 16f), (int)(Position.Y / 16f)].Collision = TileCollision.Impassable;
+                    Level.Tiles[(int)(Position.X / Tile.Width), (int)(Position.Y / Tile.Height)].Collision = TileCollision.Impassable;
 
                     if (BoundingRectangle.Intersects(GameManager.Players[0].BoundingRectangle))
                     {
@@ -50,7 +50,7 @@ namespace Ninja_Desktop
                 else if (animState == AnimState.Attack && SpriteSet.AnimFire != null)
                 {
                     spriteEntity.PlayAnimation(SpriteSet.AnimFire);
-                    if (spriteEntity.FrameIndex > 6) Level.Tiles[(int)(Position.X / 16f), (int)(Position.Y / 16f)].Collision = TileCollision.Passable;
+                    if (spriteEntity.FrameIndex > 6) Level.Tiles[(int)(Position.X / Tile.Width), (int)(Position.Y / Tile.Height)].Collision = TileCollision.Passable;
 
                     // The wait timer reached 0 on touch and grows by the frame time, so the block
                     // returns about 5 seconds after it was touched.

@@ -53,14 +53,14 @@ namespace Ninja_Desktop
                     spriteEntity.PlayAnimation(SpriteSet.AnimFire);
                     // Only the single tile under the door's top-left position changes. The door's
                     // position must lie inside Level.Tiles, or this index is out of range.
-                    Level.Tiles[(int)(Position.X / 16f), (int)(Position.Y / 16f)].Collision = TileCollision.Passable;
+                    Level.Tiles[(int)(Position.X / Tile.Width), (int)(Position.Y / Tile.Height)].Collision = TileCollision.Passable;
 
                 }
                 else if (animState == AnimState.Attack && SpriteSet.AnimFire != null)
                 {
                     animState = AnimState.Idle;
                     spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
-                    Level.Tiles[(int)(Position.X / 16f), (int)(Position.Y / 16f)].Collision = TileCollision.Impassable;
+                    Level.Tiles[(int)(Position.X / Tile.Width), (int)(Position.Y / Tile.Height)].Collision = TileCollision.Impassable;
                 }
             }
 
@@ -76,7 +76,7 @@ namespace Ninja_Desktop
             IsActive = true;
 
             if (Level.Tiles != null)
-                Level.Tiles[(int)(Position.X / 16f), (int)(Position.Y / 16f)].Collision = TileCollision.Impassable;
+                Level.Tiles[(int)(Position.X / Tile.Width), (int)(Position.Y / Tile.Height)].Collision = TileCollision.Impassable;
         }
         public override void Default()
         {

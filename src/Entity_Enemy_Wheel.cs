@@ -106,7 +106,7 @@ namespace Ninja_Desktop
                             spriteEntity.PlayAnimation(SpriteSet.AnimMove);
                             // Picks a starting frame from the X position so wheels placed side by
                             // side do not spin in lockstep; X 48 gives frame 3.
-                            if ((animState == AnimState.Idle) && (SpriteSet.AnimIdle != null)) { spriteEntity.SetExplicitFrame((int)(Position.X / 16)); }
+                            if ((animState == AnimState.Idle) && (SpriteSet.AnimIdle != null)) { spriteEntity.SetExplicitFrame((int)(Position.X / Tile.Width)); }
                             animState = AnimState.Move;
                         }
                     }

@@ -184,7 +184,7 @@ namespace Ninja_Desktop
                             {
                                 spriteEntity.PlayAnimation(SpriteSet.AnimMove);
                                 if (animState == AnimState.Idle && SpriteSet.AnimIdle != null)
-                                    spriteEntity.SetExplicitFrame(((int)Position.X / 16));
+                                    spriteEntity.SetExplicitFrame((int)Position.X / Tile.Width);
                                 animState = AnimState.Move;
                             }
                         }

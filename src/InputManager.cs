@@ -39,13 +39,13 @@ namespace Ninja_Desktop
             /// </summary>
             private static Microsoft.Xna.Framework.Input.KeyboardState KeyboardState;
             private static Microsoft.Xna.Framework.Input.Keys[] inputKeyboard = new Microsoft.Xna.Framework.Input.Keys[10];
-            private static PadDef[] inputGamePads = new PadDef[4];
-            private static Microsoft.Xna.Framework.Input.GamePadState[] GamePadStates = new Microsoft.Xna.Framework.Input.GamePadState[4];
+            private static PadDef[] inputGamePads = new PadDef[PadToTest];
+            private static Microsoft.Xna.Framework.Input.GamePadState[] GamePadStates = new Microsoft.Xna.Framework.Input.GamePadState[PadToTest];
             private static bool[] inputs = new bool[10];
             // Constructor
             public InputMapper()
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < PadToTest; i++)
                 {
                     inputGamePads[i] = new PadDef(i);
                 }
@@ -86,7 +86,7 @@ namespace Ninja_Desktop
                     inputs[8] = KeyboardState.IsKeyDown(inputKeyboard[8]);
                     inputs[9] = KeyboardState.IsKeyDown(inputKeyboard[9]);
                 }
-                else if (_id >= 0 && _id < 4)
+                else if (_id >= 0 && _id < PadToTest)
                 {
                     // The stick counts as a direction once it is past 0.2 in either axis, a dead
                     // zone that filters small stick drift. It is OR-ed with the D-pad.

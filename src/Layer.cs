@@ -39,7 +39,7 @@ namespace Ninja_Desktop
                     // Full textures are culled by their on-screen width, which is the source
                     // height when rotated; tile segments are always 16 pixels wide.
                     int shifting = (LayerInfos.Segments[i].SegmentTexture.IsFullTexture) ?
-                        (rotated) ? drawRect.Height : drawRect.Width : 16;
+                        (rotated) ? drawRect.Height : drawRect.Width : Tile.Width;
 
                     // ScrollSpeed scales camera motion for parallax; at 0.5 a camera at X 200
                     // shifts the layer by 100.
@@ -59,16 +59,16 @@ namespace Ninja_Desktop
                             if (rotated)
                             {
                                 drawRect = new Rectangle(
-                                drawRect.X + drawRect.Width - (1 + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y) * 16 - (int)(Math.Round((refPoint.Y - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
-                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * 16 - (int)(Math.Round((refPoint.X - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
-                                16, 16);
+                                drawRect.X + drawRect.Width - (1 + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y) * Tile.Width - (int)(Math.Round((refPoint.Y - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * Tile.Height - (int)(Math.Round((refPoint.X - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                Tile.Width, Tile.Height);
                             }
                             else
                             {
                                 drawRect = new Rectangle(
-                                drawRect.X + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * 16 - (int)(Math.Round((refPoint.X - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
-                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y * 16 - (int)(Math.Round((refPoint.Y - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
-                                16, 16);
+                                drawRect.X + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.X * Tile.Width - (int)(Math.Round((refPoint.X - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                drawRect.Y + LayerInfos.Segments[i].SegmentTexture.PositionInTexture.Y * Tile.Height - (int)(Math.Round((refPoint.Y - 0.5f) * drawRect.Width * 2, MidpointRounding.AwayFromZero)),
+                                Tile.Width, Tile.Height);
                             }
                         }
                         // The source is drawn rotated back by -90 degrees with an origin matching

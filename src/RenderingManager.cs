@@ -29,11 +29,11 @@ namespace Ninja_Desktop
         /// <summary>
         /// Size of the full-quality screen targets: 426*3 by 240*3 = 1278x720.
         /// </summary>
-        private static readonly Point ScreenSize = new Point(ScreenSizeVirtual.X * 3, ScreenSizeVirtual.Y * 3);
+        private static readonly Point ScreenSize = new Point(ScreenSizeVirtual.X * resMultiplicator, ScreenSizeVirtual.Y * resMultiplicator);
 
         /// <summary>
-        /// Must equal the factor used in ScreenSize, or the scaled scene will not fill RTScreen1
-        /// exactly.
+        /// Scale from the virtual space to the screen targets; ScreenSize is built with it, so the
+        /// scaled scene fills RTScreen1 exactly.
         /// </summary>
         private const int resMultiplicator = 3;
 

@@ -34,7 +34,7 @@ namespace Ninja_Desktop {
 			start1Pressed = false;
 			backPressed = false;
 			// This is 31 entries in total: 30 rooms plus BACK.
-			int choiceLength = 21 + 10;
+			int choiceLength = 31;
 			// While nothing is held, holdButtonTimer sits at -0.3. On the first held frame the sum
 			// equals -0.3 + elapsed exactly, so the cursor moves at once. After that it waits
 			// until the timer climbs to 0.15, a 0.45 s initial delay, and then repeats every 0.15

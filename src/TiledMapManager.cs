@@ -169,7 +169,7 @@ namespace Ninja_Desktop
                             // cell 205 lands at (80, 32).
                             level.LayersInfos[currentLayer].Segments[currentSegment] = new DataLevelBase.SegmentInfos
                             {
-                                Position = new Vector3(i % mapWidth * 16, i / mapWidth * 16, 0),
+                                Position = new Vector3(i % mapWidth * Tile.Width, i / mapWidth * Tile.Height, 0),
                                 SegmentTexture = new DataLevelBase.TileInTextureInfos() 
                                 {
                                     TextureMaterial = TileSets[tileArray[i]].TextureMaterial,

@@ -23,7 +23,7 @@ namespace Ninja_Desktop.Entities
     {
         public BhvrLine(int _tiles)
         {
-            PathPoints = new Point[] { Point.Zero, new Point(_tiles * 16, 0), Point.Zero };
+            PathPoints = new Point[] { Point.Zero, new Point(_tiles * Tile.Width, 0), Point.Zero };
             LoopPath = true;
         }
     }
