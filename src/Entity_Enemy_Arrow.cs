@@ -70,8 +70,8 @@ namespace Ninja_Desktop
                 isFiring = true;
                 Vector2 dir;
 
-                // Direction value 0 is treated as facing right; any other value fires left.
-                if ((int)Direction == 0) { dir = new Vector2(1f, 0); }
+                // Facing right fires right; facing left fires left.
+                if (Direction == FaceDirection.Right) { dir = new Vector2(1f, 0); }
                 else { dir = new Vector2(-1f, 0); }
 
                 if (SpriteSet.AimPlayer)
@@ -86,7 +86,7 @@ namespace Ninja_Desktop
 
                 // The X offset is mirrored by facing, while the Y offset is scaled by the
                 // direction's Y component, so a level shot uses no vertical offset.
-                GameManager.FireBullet(new Point((int)(Position.X + (((int)Direction == 0) ? SpriteSet.BulletOffset.X : -SpriteSet.BulletOffset.X)),
+                GameManager.FireBullet(new Point((int)(Position.X + ((Direction == FaceDirection.Right) ? SpriteSet.BulletOffset.X : -SpriteSet.BulletOffset.X)),
                     (int)(Position.Y + SpriteSet.BulletOffset.Y * dir.Y)),
                     dir,
                     0f, 0f, false, FollowCamera, SpriteSet.AnimBullet, SpriteSet.AnimImpact, SpriteSet.WeapSheetID, BulletType.Arrow, false, 2f, SpriteSet.Bounds, 5, false, -1);

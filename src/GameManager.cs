@@ -286,7 +286,6 @@ namespace Ninja_Desktop
                 if (GetGameState == GState.GameArcade || GetGameState == GState.GameTraining)
                     SetGameState = GState.Frozen;
             }
-            StateTimer = 0;
 
             if (levelIndex > 0)
             {

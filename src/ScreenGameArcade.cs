@@ -28,7 +28,7 @@ namespace Ninja_Desktop
         public override void Update(GameTime _gameTime)
         {
             // No hacer nada si el ScreenGameArcade no está activo y no se pudo hacer el update
-            if ((int)GameManager.GetGameState <= (int)GameManager.GState.Pause) { return; }
+            if (GameManager.GetGameState <= GameManager.GState.Pause) { return; }
 
             // Tiempo transcurrido desde el último update en segundos
             float elapsedTime = (float)_gameTime.ElapsedGameTime.TotalSeconds;
@@ -91,7 +91,7 @@ namespace Ninja_Desktop
         public override void Draw()
         {
             // No hacer el dibujado si el ScreenGameArcade no está activo y no se pudo hacer el update
-            if ((int)GameManager.GetGameState <= (int)GameManager.GState.Pause) { return; }
+            if (GameManager.GetGameState <= GameManager.GState.Pause) { return; }
 
 
             // Reached exit

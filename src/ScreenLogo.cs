@@ -30,7 +30,7 @@ namespace Ninja_Desktop
 
             /* ---------------------------------------------------------------------------- */
             // No hacer nada si el estado del juego no es actualizado en esta pantalla
-            if ((int)GameManager.GetGameState != (int)GameManager.GState.Logo) { return; }
+            if (GameManager.GetGameState != GameManager.GState.Logo) { return; }
 
             // Cleared every frame, but this screen's transition reads input directly, not these
             // flags.
@@ -59,7 +59,7 @@ namespace Ninja_Desktop
         public override void Draw()
         {
             // No hacer el dibujado si el estado del juego no es actualizado en esta pantalla
-            if ((int)GameManager.GetGameState != (int)GameManager.GState.Logo) { return; }
+            if (GameManager.GetGameState != GameManager.GState.Logo) { return; }
 
 
 
