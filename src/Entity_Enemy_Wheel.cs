@@ -75,40 +75,32 @@ namespace Ninja_Desktop
                 {
                     // WaitTimer is never below zero here because of the branch above, so a wait of
                     // zero goes straight on to the born or move animation.
-                    if ((animState == AnimState.Idle) && (WaitTimer < 0f) && (SpriteSet.AnimIdle != null))
+                    if (SpriteSet.AnimBorn != null)
                     {
-                        animState = AnimState.Idle;
-                        spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
-                    }
-                    else
-                    {
-                        if (SpriteSet.AnimBorn != null)
+                        if ((animState == AnimState.Idle) || (animState == AnimState.Born))
                         {
-                            if ((animState == AnimState.Idle) || (animState == AnimState.Born))
+                            animState = AnimState.Born;
+                            spriteEntity.PlayAnimation(SpriteSet.AnimBorn);
+                            // The born animation keeps replaying each frame until it reports
+                            // finished, then movement animation takes over on the next update.
+                            if (spriteEntity.IsOver)
                             {
-                                animState = AnimState.Born;
-                                spriteEntity.PlayAnimation(SpriteSet.AnimBorn);
-                                // The born animation keeps replaying each frame until it reports
-                                // finished, then movement animation takes over on the next update.
-                                if (spriteEntity.IsOver)
-                                {
-                                    animState = AnimState.Move;
-                                }
-                            }
-                            else
-                            {
-                                spriteEntity.PlayAnimation(SpriteSet.AnimMove);
                                 animState = AnimState.Move;
                             }
                         }
                         else
                         {
                             spriteEntity.PlayAnimation(SpriteSet.AnimMove);
-                            // Picks a starting frame from the X position so wheels placed side by
-                            // side do not spin in lockstep; X 48 gives frame 3.
-                            if ((animState == AnimState.Idle) && (SpriteSet.AnimIdle != null)) { spriteEntity.SetExplicitFrame((int)(Position.X / Tile.Width)); }
                             animState = AnimState.Move;
                         }
+                    }
+                    else
+                    {
+                        spriteEntity.PlayAnimation(SpriteSet.AnimMove);
+                        // Picks a starting frame from the X position so wheels placed side by
+                        // side do not spin in lockstep; X 48 gives frame 3.
+                        if ((animState == AnimState.Idle) && (SpriteSet.AnimIdle != null)) { spriteEntity.SetExplicitFrame((int)(Position.X / Tile.Width)); }
+                        animState = AnimState.Move;
                     }
                 }
                 #endregion

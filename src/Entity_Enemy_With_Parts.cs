@@ -164,29 +164,21 @@ namespace Ninja_Desktop
                     // one, then moves along its path. A wait of zero is no wait.
                     if (WaitTimer >= 0f)
                     {
-                        if (WaitTimer < 0f && animState == AnimState.Idle && SpriteSet.AnimIdle != null)
+                        if (SpriteSet.AnimBorn != null && (animState == AnimState.Idle || animState == AnimState.Born))
                         {
-                            animState = AnimState.Idle;
-                            spriteEntity.PlayAnimation(SpriteSet.AnimIdle);
+                            animState = AnimState.Born;
+                            spriteEntity.PlayAnimation(SpriteSet.AnimBorn);
+                            // Leaves the born state only when the born animation finishes,
+                            // which also gates firing in UpdateWeaponry.
+                            if (spriteEntity.IsOver)
+                                animState = AnimState.Move;
                         }
                         else
                         {
-                            if (SpriteSet.AnimBorn != null && (animState == AnimState.Idle || animState == AnimState.Born))
-                            {
-                                animState = AnimState.Born;
-                                spriteEntity.PlayAnimation(SpriteSet.AnimBorn);
-                                // Leaves the born state only when the born animation finishes,
-                                // which also gates firing in UpdateWeaponry.
-                                if (spriteEntity.IsOver)
-                                    animState = AnimState.Move;
-                            }
-                            else
-                            {
-                                spriteEntity.PlayAnimation(SpriteSet.AnimMove);
-                                if (animState == AnimState.Idle && SpriteSet.AnimIdle != null)
-                                    spriteEntity.SetExplicitFrame((int)Position.X / Tile.Width);
-                                animState = AnimState.Move;
-                            }
+                            spriteEntity.PlayAnimation(SpriteSet.AnimMove);
+                            if (animState == AnimState.Idle && SpriteSet.AnimIdle != null)
+                                spriteEntity.SetExplicitFrame((int)Position.X / Tile.Width);
+                            animState = AnimState.Move;
                         }
 
                         // The camera X at wake-up is recorded once; path targets then shift by how
